@@ -1,0 +1,27 @@
+using System;
+
+namespace DraraVo.NativeAd
+{
+	/// <summary>
+	/// Inherits EventArgs so it can be the payload of OnNativeAdRequestSucceeded; the sizes are the
+	/// ints given by the native callback.
+	/// </summary>
+	public class NativeAdModel : EventArgs {
+
+		public NativeAdModel (){
+		}
+	
+		// properties
+		public string title { get; set; }
+		public string iconImgURL { get; set; }
+		public int iconHeight { get; set; }
+		public int iconWidth { get; set; }	
+		public string summary_description { get; set; }
+		public string detail_description { get; set; }
+		public string screenshotsImgURL { get; set; }
+		public int screenShotsHeight { get; set; }
+		public int screenShotsWidth { get; set; }
+		public string rating { get; set; }
+		public string action { get; set; }
+	}
+}
