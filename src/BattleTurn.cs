@@ -7,5 +7,6 @@ public enum BattleTurn
 	BT_Partner,
 	BT_Enemy,
 	BT_Skill,
-	BT_DualCard
+	BT_DualCard,
+	BT_None
 }

@@ -148,14 +148,13 @@ public class ZZDP_Achievements {
 		InitIDList();
 
 		//distance
+		CreateCustomValue("distance", 0);
 		for(int i = 1; i <= 10; ++i) {
 			// Thresholds run in steps of 500, from Distance500 (i = 1) to Distance5000 (i = 10).
 			// These use IDList[0] to IDList[9].
 			int dis = i * 500;
 			string distanceStr = "Distance" + dis;
 
-			// The "distance" counter is never created with CreateCustomValue in this method,
-			// unlike the others.
 			if(AchievementList.Find(item => item.Name == distanceStr) == null)
 				AchievementList.Add(new ZZDP_Achievement(distanceStr, IDList[index], new ZZDP_Condition("distance", ">=", dis)));
 

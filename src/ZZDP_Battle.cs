@@ -37,7 +37,7 @@ public class ZZDP_Battle
         GuardValue              = 0;
         CounterValue            = 0;
         ChargeValue             = 0;
-        CurrentTurn             = GameDefine.BattleTurn.BT_None;
+        CurrentTurn             = BattleTurn.BT_None;
         SkillRate               = 1.0f;
         IsAmbush                = false;
         Type                    = GameDefine.MonsterType.MT_Normal;
@@ -436,7 +436,7 @@ public class ZZDP_Battle
     /// </summary>
     public void PlayerTurnCleanup()
     {
-        CurrentTurn = GameDefine.BattleTurn.BT_Partner;
+        CurrentTurn = BattleTurn.BT_Partner;
         SkillRate = 1.0f;
 
         AttackEnhance = 1.0f;
@@ -590,7 +590,7 @@ public class ZZDP_Battle
 
     public void DualCardCleanup()
     {
-        CurrentTurn                             = GameDefine.BattleTurn.BT_Player;
+        CurrentTurn                             = BattleTurn.BT_Player;
 
         ZZDP_Skills skills  = ZZGlobalSingletonData<ZZDP_Game>.Instance.skills;
         skills.PlayerSkill                      = PlayerSkillType.kPlayerSkillType_NormalAttack;
@@ -660,7 +660,7 @@ public class ZZDP_Battle
     /// </summary>
     public void PartnerTurnCleanup()
     {
-        CurrentTurn                             = GameDefine.BattleTurn.BT_Enemy;
+        CurrentTurn                             = BattleTurn.BT_Enemy;
 
         ZZDP_Partner partner    = ZZGlobalSingletonData<ZZDP_Game>.Instance.player.CurrentPartner;
         partner.AttackBonus         = 0;
@@ -707,7 +707,7 @@ public class ZZDP_Battle
         GuardValue      = 0;
         CounterValue    = 0;
 
-        CurrentTurn         = GameDefine.BattleTurn.BT_Player;
+        CurrentTurn         = BattleTurn.BT_Player;
 
         ZZDP_Skills skills  = ZZGlobalSingletonData<ZZDP_Game>.Instance.skills;
         skills.DecrementBattleSkillCount();         // guard skill stack down
@@ -722,7 +722,7 @@ public class ZZDP_Battle
         GuardValue                              = 0;
         CounterValue                            = 0;
 
-        CurrentTurn                             = GameDefine.BattleTurn.BT_Enemy;
+        CurrentTurn                             = BattleTurn.BT_Enemy;
 
         this.ProcessEnemyAttackWithRate(-100.0f);
 
@@ -862,7 +862,7 @@ public class ZZDP_Battle
         CounterValue        = 0;
         ChargeValue         = 0;
 
-        CurrentTurn         = GameDefine.BattleTurn.BT_Player;
+        CurrentTurn         = BattleTurn.BT_Player;
 
         ZZDP_Player player  = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
 

@@ -437,7 +437,7 @@ public class ZZDP_Dungeon
 
         if (ZZGlobalSingletonData<ZZDP_Game>.Instance.Mode == GameMode.GM_Box)
         {
-            if (BoxType == GameDefine.BoxType.BT_Normal)
+            if (BoxType == GameDefine.BoxType.BxT_Normal)
                 crystalAmount = 1;
             else
                 crystalAmount = 3;

@@ -14,6 +14,7 @@ public class ZZDP_Game : ZZGlobalSingletonData<ZZDP_Game>
 	public ZZDP_Skills skills;
 	public ZZDP_Camp camp;
 	public ZZDP_Achievements achievements;
+	public ZZAdMob admob = new ZZAdMob();
 
 	private GameMode mode;
 	public GameMode Mode 

@@ -39,6 +39,12 @@ public class ZZDP_Partner
 			return str;
 		}
 	}
+
+	// The partner's own battle music clip
+	public AudioClip SoundBG
+	{
+		get { return Resources.Load<AudioClip>( "Sound/BGM_" + ResourceName ); }
+	}
 	
 	// 이 파트너의 등급
 	public PartnerRarity Rarity

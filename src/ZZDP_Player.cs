@@ -707,17 +707,17 @@ public class ZZDP_Player
 	
 	/// <summary>
 	/// Returns true only when Phoenix is not yet owned and every partner listed under the
-	/// "PhoenixCheck" flag is owned. Contains relies on ZZDP_Partner's equality.
+	/// "PhoenixCheck" flag is owned. Partners are matched by Name.
 	/// </summary>
 	public bool CheckForPhoenix()
 	{
-		if(PartnerPool.Contains(new ZZDP_Partner("P_Phoenix"))){
+		if(PartnerPool.Exists(item => item.Name == "P_Phoenix")){
 			return false;
 		}
 		string[] localArray = (string[])ZZDataContainer_DNG.Instance.Gameflags["PhoenixCheck"];
 		
 		foreach(string name in localArray){
-			if(!PartnerPool.Contains(new ZZDP_Partner(name))){
+			if(!PartnerPool.Exists(item => item.Name == name)){
 				return false;
 			}
 		}
@@ -741,7 +741,7 @@ public class ZZDP_Player
 		
 		int checker = 0;
 		
-		if(localDungeon.BoxType == ZZP_DungeonBoxTypes.Normal){
+		if(localDungeon.BoxType == GameDefine.BoxType.BxT_Normal){
 			dropTable = dataContainer.Boxdroptable["NormalBox"] as string;
 		}
 		else{

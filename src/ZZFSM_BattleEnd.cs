@@ -746,6 +746,10 @@ public class ZZFSM_BattleEnd : ZZFSMState {
 				break;
 			}
 
+			// The farthest boss cleared counts for the Distance achievements.
+			ZZDP_Achievements _achievements = ZZGlobalSingletonData<ZZDP_Game>.Instance.achievements;
+			_achievements.UpdateCustomValue ("distance", Mathf.Max (_achievements.CustomValues ["distance"], _dungeon.CurrentDistance));
+
 			ZZGlobalSingletonData<ZZDP_Game>.Instance.achievements.CheckAchievements ();
 		} else {
 			ZZGlobalSingletonData<ZZDP_Game>.Instance.player.CheckForGameFlag ("FirstBattle");

@@ -70,6 +70,7 @@ public class ZZFSM_BattleEnemyTurn: ZZFSMState {
 				yield return new WaitForSeconds(delay);
 				
 			}else{
+				battle.ProcessEnemyAction();
 				delay = ProcessEnemyAction();
 				yield return new WaitForSeconds(delay);
 				
@@ -115,7 +116,7 @@ public class ZZFSM_BattleEnemyTurn: ZZFSMState {
 		float waitTime = 0;
 		
 		// normal attack
-		if(skill.EnemySkill == EnemySkillType.kEnemySkillType_NormalRandomAttack || skill.EnemySkill == EnemySkillType.kEnemySkillType_DoubleAttack){
+		if(skill.EnemySkill == EnemySkillType.kEnemySkillType_NormalAttack || skill.EnemySkill == EnemySkillType.kEnemySkillType_DoubleAttack){
 			ZZScene.Instance.BroadCastViewMessage("ShowFXEnemyAttack", null);
 			// Invoke and StartCoroutine look methods up by their string names, so renaming any
 			// target method stops it from running without a compile error.
@@ -334,7 +335,7 @@ public class ZZFSM_BattleEnemyTurn: ZZFSMState {
 		ZZScene.Instance.BroadCastViewMessage("ShowFXPlayerDamageLabel", _param);
 		
 		// enemy sound
-		if(ZZGlobalSingletonData<ZZDP_Game>.Instance.skills.EnemySkill != EnemySkillType.kEnemySkillType_NormalRandomAttack){
+		if(ZZGlobalSingletonData<ZZDP_Game>.Instance.skills.EnemySkill != EnemySkillType.kEnemySkillType_NormalAttack){
 			ZZSoundManager.Instance.PlayEffect("SE_BT_EnemyCriticalAttack", false, false, 1.0f);
 		}else{
 			ZZSoundManager.Instance.PlayEffect("SE_BT_EnemyAttack", false, false, 1.0f);

@@ -599,7 +599,7 @@ public class ZZFSM_BattlePlayerTurn : ZZFSMState
         }
         
         
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < Mathf.Min(3, currentHandCount); ++i)
         {
             Hashtable param = new Hashtable() {{ "index", 0 }};
                 
@@ -609,7 +609,7 @@ public class ZZFSM_BattlePlayerTurn : ZZFSMState
             // which is 2.06 s, 1.34 s and 0.62 s.
             float delay = (0.25f + 0.42f + 0.05f) * remainingTurn - 0.1f;
             yield return new WaitForSeconds(delay);
-            StartCoroutine(ProcessSingleChainAttackWithCard(ZZGlobalSingletonData<ZZDP_Game>.Instance.player.Hand[0], i * 0.24f));
+            StartCoroutine(ProcessSingleChainAttackWithCard(ZZGlobalSingletonData<ZZDP_Game>.Instance.player.Hand[i], i * 0.24f));
             --remainingTurn;
         }
         

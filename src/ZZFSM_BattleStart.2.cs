@@ -6,7 +6,7 @@ using solvoLix.Manager;
 using solvoLix.Scene;
 using IgaworksUnityAOS;
 
-public class ZZFSM_BattleStart : ZZFSMState 
+public partial class ZZFSM_BattleStart : ZZFSMState 
 {
 	public ZZFSM_BattleStart() : base()
 	{

@@ -6,14 +6,13 @@ using solvoLix.FSM;
 using solvoLix.Scene;
 using solvoLix.UI;
 using solvoLix.Manager;
-using JsonFx.Json;
 
 /// <summary>
 /// Sets up the battle at its start. A challenge dungeon fight against a normal monster plays an
 /// intro and shows a banner. A boss fight sets the HP bar, music and interstitial ad, then opens
 /// the boss dialog.
 /// </summary>
-public class ZZFSM_BattleStart : ZZFSMState {
+public partial class ZZFSM_BattleStart : ZZFSMState {
 
 	public Texture2D bossHpBar1x4;
 	public Texture2D bossHpBetween1x1;
@@ -24,17 +23,11 @@ public class ZZFSM_BattleStart : ZZFSMState {
 		base.StartCoroutine(ProcessBattleStart());	
 	}
 	
-	// Update is called once per frame
-	void Update () 
-	{
-	
-	}
-
 	#region COROUTINE
 
 	private IEnumerator ProcessBattleStart()
 	{
-		GameDefine.MonsterType _currentMonsterType = ZZGlobalSingletonData<ZZDP_Game>.Instance.monsterType;
+		GameDefine.MonsterType _currentMonsterType = ZZGlobalSingletonData<ZZDP_Game>.Instance.battle.Type;
 
 		Hashtable _data;
 
@@ -43,9 +36,9 @@ public class ZZFSM_BattleStart : ZZFSMState {
 			if (ZZGlobalSingletonData<ZZDP_Game>.Instance.dungeon.Type == DungeonType.DT_Challenge) {
 				_data = new Hashtable ();
 				_data.Add ("characterBase",
-				          ZZGlobalSingletonData<ZZDP_Game>.Instance.player.CurrentPartner.NameSD);
+				          ZZGlobalSingletonData<ZZDP_Game>.Instance.player.CurrentPartner.ResourceName);
 				_data.Add ("chargeCount",
-				          ZZGlobalSingletonData<ZZDP_Game>.Instance.player.CurrentPartner.LoveSkillCountCurrent);
+				          ZZGlobalSingletonData<ZZDP_Game>.Instance.player.CurrentPartner.LoveSkillCount);
 				ZZScene.Instance.BroadCastViewMessage ("ShowFXBattleStartChallenge", _data);
 				// Waits for the challenge intro effect before controls are enabled at the end.
 				yield return new WaitForSeconds (1.17f);
@@ -59,12 +52,12 @@ public class ZZFSM_BattleStart : ZZFSMState {
 
 			_data = new Hashtable ();
 			_data.Add ("texture", bossHpBar1x4);
-			_data.Add ("maxHp", ZZGlobalSingletonData<ZZDP_Game>.Instance.battle.MonsterMaxHP);
+			_data.Add ("maxHp", ZZGlobalSingletonData<ZZDP_Game>.Instance.battle.Enemy.MaxHP);
 			ZZScene.Instance.BroadCastViewMessage ("ChangeBossHpBar", _data);
 
 			// Controls stay locked during the boss intro camera and dialog. They are enabled again
 			// only at the end of this coroutine.
-			ZZGlobalSingletonData<ZZDP_Game>.Instance.SetControlEnable (false);
+			ZZGlobalSingletonData<ZZDP_Game>.Instance.SetTouchEnable (false);
 			ZZCameraManager.Instance.Activate ("HeadHavyCheckCamera");
 
 			AudioClip _clip = ZZGlobalSingletonData<ZZDP_Game>.Instance.player.CurrentPartner.SoundBG;
@@ -99,7 +92,7 @@ public class ZZFSM_BattleStart : ZZFSMState {
 			ZZScene.Instance.BroadCastViewMessage("ProcessNewScript", _data);
 		}
 
-		ZZGlobalSingletonData<ZZDP_Game>.Instance.SetControlEnable(true);
+		ZZGlobalSingletonData<ZZDP_Game>.Instance.SetTouchEnable(true);
 	}
 
 	#endregion

@@ -180,11 +180,8 @@ public class ZZFSM_DungeonWalk : ZZFSMState {
         // Each event waits 1.6 seconds so its icon effect can play before the next step.
         yield return new WaitForSeconds(1.6f);
         
-        // The player turn is set here only when the candy could not be taken. When it could, this
-        // coroutine leaves the next step to the rest of the game.
-        if (canGet == false) {
-            ZZScene.Instance.SendMessage("SetState", "ZZFSM_DungeonPlayerTurn");
-        }
+        // The player turn follows whether or not the candy levelled the partner up.
+        ZZScene.Instance.SendMessage("SetState", "ZZFSM_DungeonPlayerTurn");
         
     }
     

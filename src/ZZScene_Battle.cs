@@ -32,6 +32,7 @@ public class ZZScene_Battle : ZZScene
         {
             ZZSoundManager.Instance.PlayBGM("BGM_Battle", true);
         }
+        SendMessage("SetState", "ZZFSM_BattleStart");
     }
 
 	void Update()

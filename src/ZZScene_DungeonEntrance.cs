@@ -309,6 +309,7 @@ public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
         }
         else
         {
+            player.Crystal -= 10;
             // The refill sets stamina to 5 rather than adding to it.
             player.CurrentStamina = 5;
             ZZGlobalSingletonData<ZZDP_Game>.Instance.SaveGameData();

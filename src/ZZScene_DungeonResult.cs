@@ -29,6 +29,7 @@ public class ZZScene_DungeonResult : ZZScene
 	private void Start()
 	{
 		ZZGlobalSingletonData<ZZDP_Game>.Instance.Init();
+		ZZGlobalSingletonData<ZZDP_Game>.Instance.Mode = GameMode.GM_DungeonResult;
 
 		ZZDP_Player player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
 		ZZDP_Dungeon dungeon = ZZGlobalSingletonData<ZZDP_Game>.Instance.dungeon;

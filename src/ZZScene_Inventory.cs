@@ -45,7 +45,7 @@ public class ZZScene_Inventory : ZZScene
 
 		// The item-menu tutorial starts only in plain inventory mode and only while its game flag
 		// is set.
-		if (ZZGlobalSingletonData<ZZDP_Game>.Instance.InvMode == ZZGame.inventoryMode.INVENTORY_MODE &&
+		if (ZZGlobalSingletonData<ZZDP_Game>.Instance.InvMode == InventoryMode.INVENTORY_MODE &&
 		    playerData.CheckForGameFlag("TutorialItemMenu"))
 		{
 			Hashtable tutorialTable = new Hashtable();

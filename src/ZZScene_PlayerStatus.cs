@@ -202,6 +202,7 @@ public class ZZScene_PlayerStatus : ZZScene
 
 			// The job is marked unlocked before saving and refreshing, so the view and the save
 			// both see it.
+			dpPlayer.Crystal -= 50;
 			dpPlayer.JobPool[selectedJob].IsAvailable = true;
 			IgaworksUnityAOS.IgaworksUnityPluginAOS.Adbrix.retention("jobUnlock", dpPlayer.JobPool[selectedJob].Name);
 			ZZGlobalSingletonData<ZZDP_Game>.Instance.SaveGameData();

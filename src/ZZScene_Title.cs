@@ -28,9 +28,8 @@ public class ZZScene_Title : solvoLix.Scene.ZZScene {
 		//Fill in the PlayFab titleId so you can execute API calls					
 		PlayFab.PlayFabSettings.TitleId = "YOUR_TITLE_ID";		//Fill in your TitleID here
 		
-		// This runs on every launch and overwrites any language restored by LoadGameData. The
-		// localization manager is then set from the enum name so both stay the same.
-		ZZGlobalSingletonData<ZZDP_Game>.Instance.CurrentLanguage = GameDefine.LanguageName.ChineseSimplified;
+		// The language restored by LoadGameData (a new game's is the first LanguageName member) sets
+		// the localization manager from the enum name so both stay the same.
 		solvoLix.Manager.ZZLocalizationManager.Instance.currentLanguage = ZZGlobalSingletonData<ZZDP_Game>.Instance.CurrentLanguage.ToString();	
 		
 		IgaworksUnityAOS.IgaworksUnityPluginAOS.Adbrix.firstTimeExperience("LoadMainLogo");

@@ -67,7 +67,7 @@ public class ZZScene_Waypoint : ZZScene {
         // The special page uses waypoint 0 together with the Challenge dungeon type.
         ZZGlobalSingletonData<ZZDP_Game>.Instance.camp.SelectedWayPoint = 0;
         ZZGlobalSingletonData<ZZDP_Game>.Instance.dungeon.Type = DungeonType.DT_Challenge;
-        BroadCastViewMessage("ShowWayPointSelectExtra", new Hashtable());
+        BroadCastViewMessage("ShowWaypointSelectExtra", new Hashtable());
         ZZSoundManager.Instance.PlayEffect("SE_UI_ItemSelect");
     }
 

@@ -6,6 +6,29 @@ using solvoLix.Manager;
 
 public class ZZVRP_CardUpgardeItem : ZZViewReceiverPanel 
 {
+	// Set in the inspector: each of the four panels answers only its own card type's message.
+	public ZZDP_Card.CardBattleType cardType;
+
+	public void UpdateAttackCard(Hashtable _parameter)
+	{
+		if (cardType == ZZDP_Card.CardBattleType.Attack) UpdateUpgradeCard(_parameter);
+	}
+
+	public void UpdateChargeCard(Hashtable _parameter)
+	{
+		if (cardType == ZZDP_Card.CardBattleType.Charge) UpdateUpgradeCard(_parameter);
+	}
+
+	public void UpdateCounterCard(Hashtable _parameter)
+	{
+		if (cardType == ZZDP_Card.CardBattleType.Counter) UpdateUpgradeCard(_parameter);
+	}
+
+	public void UpdateHealCard(Hashtable _parameter)
+	{
+		if (cardType == ZZDP_Card.CardBattleType.Heal) UpdateUpgradeCard(_parameter);
+	}
+
 	public void UpdateUpgradeCard(Hashtable _parameter)
 	{
 		int cost = (int)_parameter["nextCost"];

@@ -20,4 +20,10 @@ public class ZZVRP_CashAndGold : ZZViewReceiverPanel
 		int gold = (int)_parameter ["gold"];
 		labels ["Label - GoldValue"].Text = gold.ToString("#,##0");   
 	}
+
+	public void UpdateCashGold(Hashtable _parameter)
+	{
+		UpdateCash(_parameter);
+		UpdateGold(_parameter);
+	}
 }

@@ -6,7 +6,6 @@ using solvoLix.GUI;
 using solvoLix.Manager;
 using solvoLix.Utils;
 
-using JsonFx.Json;
 
 public class ZZVRP_DeckTable : solvoLix.View.ZZViewReceiverPanel {
 	

@@ -5,7 +5,6 @@ using solvoLix.Scene;
 using solvoLix.View;
 using solvoLix.GUI;
 using Holoville.HOTween;
-using tk2dUI;
 using System.Collections.Generic;
 using Debug = UnityEngine.Debug;
 

@@ -5,7 +5,6 @@ using solvoLix.Manager;
 using solvoLix.Scene;
 using solvoLix.View;
 using Holoville.HOTween;
-using tk2dUI;
 using System;
 
 /// <summary>

@@ -5,7 +5,6 @@ using solvoLix.GUI;
 using solvoLix.Manager;
 using solvoLix.SharedData;
 using solvoLix.View;
-using JsonFx.Json;
 
 public class ZZVRP_ShopCrystal : ZZViewReceiverPanel 
 {

@@ -14,7 +14,7 @@ public class ZZVRP_WaypointButtons : ZZViewReceiverPanel {
 
 
 	// 웨이포인트 일반 버튼들 보이기
-	public void ShowWaypointNormalButtons( Hashtable _parameter ) {
+	public void ShowWaypointNormal( Hashtable _parameter ) {
 		var waypoint = (int)_parameter["waypoint"];
 		// Below 5000 neither arrow shows; from 5000 only the right arrow shows, leading to hard
 		// mode.
@@ -31,7 +31,7 @@ public class ZZVRP_WaypointButtons : ZZViewReceiverPanel {
 	}
 
 	// 웨이포인트 하드 버튼들 보이기
-	public void ShowWaypointHardButtons( Hashtable _parameter ) {
+	public void ShowWaypointHard( Hashtable _parameter ) {
 		// Hard mode shows only the left arrow, leading back.
 		guiObjects["Button - LeftArrow"].SetActive(true);
 		guiObjects["Button - RightArrow"].SetActive(false);
@@ -40,7 +40,7 @@ public class ZZVRP_WaypointButtons : ZZViewReceiverPanel {
 	}
 
 	// 웨이포인트 엑스트라 버튼들 보이기
-	public void ShowWaypointExtraButtons( Hashtable _parameter ) {
+	public void ShowWaypointExtra( Hashtable _parameter ) {
 		// Buttons from the previous mode are destroyed first so modes never stack on screen.
 		createdWaypointButtons.ForEach(item => {
 			Destroy(item);

@@ -1,0 +1,10 @@
+namespace Core.UTILS
+{
+	public class MyText
+	{
+	}
+
+	public class MyString
+	{
+	}
+}
