@@ -42,6 +42,12 @@ public static class SceneLoader
 		GameObject scene = new GameObject("Scene");
 		Component controller = scene.AddComponent(ControllerOf(sceneName));
 		scene.AddComponent<ZZScene_Advertisement>();
+		// The box scene holds the player-turn state without starting it, so its skill buttons reach
+		// it (the state's handlers answer in box mode while it is disabled).
+		if (sceneName == "BoxScene")
+		{
+			scene.AddComponent<ZZFSM_BattlePlayerTurn>().enabled = false;
+		}
 
 		// The inspector wiring of the controller's input fields.
 		foreach (FieldInfo field in controller.GetType().GetFields())

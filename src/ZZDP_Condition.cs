@@ -37,7 +37,7 @@ public class ZZDP_Condition
 
 	/// <summary>
 	/// True when the counter exists and compares as the operator says; a counter that was never
-	/// created (e.g. "distance") is never met. Any operator other than "==" is read as ">=".
+	/// created is never met. Any operator other than "==" is read as ">=".
 	/// </summary>
 	public bool IsMet(Dictionary<string, int> _values)
 	{

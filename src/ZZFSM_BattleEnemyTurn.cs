@@ -36,6 +36,12 @@ public class ZZFSM_BattleEnemyTurn: ZZFSMState {
 	void ProcessCheckBattleEndTurn(){
 		ZZScene.Instance.SendMessage("SetState", "ZZFSM_CheckBattleEndTurn", SendMessageOptions.DontRequireReceiver);
 	}
+
+	// Ends the counter attack. The end check itself comes from ProcessBattleEnemyTurn once its
+	// wait, which includes this margin, is over, so nothing is set here.
+	void ProcessPlayerTurnCleanup(){
+		Debug.Log("ProcessPlayerTurnCleanup");
+	}
 	
 	IEnumerator ProcessBattleEnemyTurn(){
 		// Waits one frame so the state switch finishes before any effects are broadcast.
@@ -89,7 +95,7 @@ public class ZZFSM_BattleEnemyTurn: ZZFSMState {
 		float waitTime = 0.0f;
 		
 		// If the enemy is not angry this adds no wait, so calling it is harmless.
-		if( !battle.ProcessEnemyAngryMode() ){
+		if( !battle.Enemy.IsAngry ){
 			return waitTime;
 		}
 		ZZScene.Instance.BroadCastViewMessage("ShowFXEnemyAngryBegin", null);

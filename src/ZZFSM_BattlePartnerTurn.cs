@@ -206,7 +206,6 @@ public class ZZFSM_BattlePartnerTurn : ZZFSMState {
 	}
 
 	public IEnumerator ShowFXPartnerSkillDrainWithDelay(float _delay) {
-		ZZGlobalSingletonData<ZZDP_Game>.Instance.battle.Enemy.CurrentHP -= ZZGlobalSingletonData<ZZDP_Game>.Instance.skills.CurrentDamage;
 		StartCoroutine(ShowFXPartnerSkillInflictDamageWithDelay(_delay));
 		// The heal effect is staged 0.3s after the damage effect, so the two play in sequence.
 		StartCoroutine(ShowFXPlayerHealWithDelay(_delay + 0.3f));

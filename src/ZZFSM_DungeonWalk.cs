@@ -18,6 +18,8 @@ public class ZZFSM_DungeonWalk : ZZFSMState {
     
     
     public override void StateStart () {
+        // A walk ends the dungeon turn, so the partner's love skill can be used again.
+        ZZGlobalSingletonData<ZZDP_Game>.Instance.dungeon.LoveCleanup();
         this.StartCoroutine(WaitForWalkComplete());
     }
 

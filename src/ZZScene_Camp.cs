@@ -61,12 +61,13 @@ public class ZZScene_Camp : ZZScene
 	}
 
 	/// <summary>
-	/// Goes back to the dungeon scene that ZZScene_Dungeon.OnClickCamp recorded.
+	/// Goes back to the dungeon scene that ZZScene_Dungeon.OnClickCamp left. It is named here, not
+	/// read from PrevSceneName, which the camp's screens overwrite for their own back buttons.
 	/// </summary>
 	public void OnClickEscape(GameObject _obj)
 	{
 		ZZSoundManager.Instance.PlayEffect("SE_UI_ButtonCamp");
-		Application.LoadLevel(ZZGlobalSingletonData<ZZDP_Game>.Instance.PrevSceneName);
+		Application.LoadLevel("DungeonScene");
 	}
 
 	private void LoadMenuScene(string _sceneName)

@@ -161,8 +161,9 @@ public class ZZScene_Dungeon : solvoLix.Scene.ZZScene
 	    solvoLix.Manager.ZZSoundManager.Instance.PlayEffect("SE_UI_ButtonCamp");
 
         // Recording the current scene lets the camp scene return here; the confirmed exit does not
-        // record it.
+        // record it. IsFromCamp makes the player turn on the way back skip its new-turn steps.
         ZZGlobalSingletonData<ZZDP_Game>.Instance.PrevSceneName = Application.loadedLevelName;
+        ZZGlobalSingletonData<ZZDP_Game>.Instance.dungeon.IsFromCamp = true;
 		Application.LoadLevel("CampScene");
 	}
 

@@ -454,10 +454,11 @@ public class ZZScene_Inventory : ZZScene
 		// Reset so the next time the inventory opens it starts in owned-items mode.
 		ZZGlobalSingletonData<ZZDP_Game>.Instance.IsAllClick = false;
 		
-		// Present mode was entered from the partner status screen, so back returns there;
-		// otherwise back goes to the camp.
+		// Present mode was entered from the partner status screen, so back returns there and
+		// leaves it; otherwise back goes to the camp.
 		if (ZZGlobalSingletonData<ZZDP_Game>.Instance.IsPresentMode)
 		{
+			ZZGlobalSingletonData<ZZDP_Game>.Instance.IsPresentMode = false;
 			Application.LoadLevel("PartnerStatusScene");
 		}
 		else

@@ -11,6 +11,7 @@ using solvoLix.Manager;
 public class ZZScene_PartnerStatus : ZZScene 
 {
     private AffectionState currentState;
+    private ZZDP_Partner viewPartner;
     void Start()
     {
         ZZDP_Player player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
@@ -18,7 +19,6 @@ public class ZZScene_PartnerStatus : ZZScene
 
         ZZGlobalSingletonData<ZZDP_Game>.Instance.HasBackButton = true;
 
-        ZZDP_Partner viewPartner = null;
         // With no target, a max-level P_SeraphPlus in love state is stored as TargetPartner so the
         // screen always has something to show.
         if (camp.TargetPartner == null)
@@ -135,12 +135,12 @@ public class ZZScene_PartnerStatus : ZZScene
     }
 
     /// <summary>
-    /// Uses TargetPartner, not the partner shown by Start, and sends its stored state with the
-    /// chosen preview state. The saved state never changes.
+    /// Uses the partner shown by Start and sends its stored state with the chosen preview state.
+    /// The saved state never changes.
     /// </summary>
     private void UpdatePartnerAffection()
     {
-        ZZDP_Partner partner = ZZGlobalSingletonData<ZZDP_Game>.Instance.camp.TargetPartner;
+        ZZDP_Partner partner = viewPartner;
         Hashtable localUserData = new Hashtable();
         localUserData.Add("resource", partner.ResourceName);
         localUserData.Add("facePos", partner.FacePosition);

@@ -12,8 +12,8 @@ using solvoLix.Manager;
 public class ZZScene_PlayerStatus : ZZScene
 {
 	/// <summary>
-	/// Index into dpPlayer.JobPool of the last tapped job, used by confirm and unlock. It stays 0
-	/// until the player taps a job.
+	/// Index into dpPlayer.JobPool of the job on display (set in Start, then by each tap), used by
+	/// confirm and unlock.
 	/// </summary>
 	private int selectedJob = 0;
 
@@ -36,6 +36,7 @@ public class ZZScene_PlayerStatus : ZZScene
 
 		// Written back so scenes opened from here read the job on display.
 		dpCamp.TargetJob = (ZZDP_Job) (selected_job);
+		selectedJob = dpPlayer.JobPool.FindIndex(job => job.Name == selected_job.Name);
 		
 		Hashtable job_info_view_param = GetJobInfoViewParameter(selected_job);
 		List<Hashtable> job_view_list = GetJobTableViewParameter (selected_job);

@@ -243,6 +243,13 @@ public class ZZVRP_PartnerStatus : ZZViewReceiverPanel
 		}
 	}
 
+	// the Normal, Like and Love preview: the illustration and the tabs for the chosen state.
+	public void UpdatePartnerAffection( Hashtable _parameter )
+	{
+		UpdatePartnerIllust( _parameter );
+		UpdateAffectionButtons( _parameter );
+	}
+
 	// when presenting gift!
 	public void HideButtons( Hashtable _parameter )
 	{

@@ -8,8 +8,12 @@ namespace UnityEngine
 	{
 		readonly string className;
 
+		/// <summary>Stand-in only: the arguments the object was made with (a callback proxy among them), as the Java side keeps them.</summary>
+		public readonly object[] constructorArgs;
+
 		public AndroidJavaObject(string className, params object[] args) : this(className)
 		{
+			constructorArgs = args;
 			Debug.Log("Android: new " + className + "(" + string.Join(", ", args) + ")");
 		}
 
