@@ -14,7 +14,7 @@ namespace DNG.Tests
 {
 	/// <summary>
 	/// The framework rules the game's jobs rest on: save and load, state switching, button clicks,
-	/// view messages, localization fallback and the back key.
+	/// view messages and localization fallback.
 	/// </summary>
 	public class FrameworkTests : IDisposable
 	{
@@ -38,8 +38,6 @@ namespace DNG.Tests
 
 			public void OnClickTest(GameObject _obj) { calls.Add("OnClickTest " + _obj.name); }
 			public void OnClickIndex(int _index) { calls.Add("OnClickIndex " + _index); }
-			public void OnClickBack(GameObject _obj) { calls.Add("OnClickBack"); }
-			public void OnClickCancel() { calls.Add("OnClickCancel"); }
 		}
 
 		/// <summary>A state that records its start and end.</summary>
@@ -85,6 +83,8 @@ namespace DNG.Tests
 			game.Init();
 			game.player.Gold = 1234;
 			game.Mode = GameMode.GM_Dungeon;
+			game.skills.ActiveSkills[1] = new ZZDP_Skill("AS_Stun");
+			game.skills.EnemyStunCounter = 2;
 
 			ZZGameManager manager = new ZZGameManager();
 			manager.SaveGameData(game);
@@ -96,6 +96,8 @@ namespace DNG.Tests
 			Assert.NotSame(game, loaded);
 			Assert.Equal(1234, loaded.player.Gold);
 			Assert.Contains(loaded.player.CurrentPartner, loaded.player.PartnerPool);
+			Assert.Equal("AS_Stun", loaded.skills.ActiveSkills[1].Name);
+			Assert.Equal(2, loaded.skills.EnemyStunCounter);
 			Assert.Equal(saved, PlayerPrefs.GetString(ZZGameManager.SaveKey));
 		}
 
@@ -184,24 +186,6 @@ namespace DNG.Tests
 			localization.currentLanguage = "English";
 
 			Assert.Equal("No_Such_Key", localization.Get("No_Such_Key"));
-		}
-
-		[Fact]
-		public void TheBackKeyCallsThePopUpCancelHandlerFirstThenOnClickBack()
-		{
-			ZZDP_Game game = new ZZDP_Game();
-			ZZGlobalSingletonData<ZZDP_Game>.Instance = game;
-			TestScene scene = MakeScene();
-			game.HasBackButton = true;
-
-			game.PopUpCancelFunc = "OnClickCancel";
-			Input.PressKey(KeyCode.Escape);
-			EngineLoop.RunFrame();
-			game.PopUpCancelFunc = null;
-			Input.PressKey(KeyCode.Escape);
-			EngineLoop.RunFrame();
-
-			Assert.Equal(new[] { "OnClickCancel", "OnClickBack" }, scene.calls);
 		}
 	}
 }

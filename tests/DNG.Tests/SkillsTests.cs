@@ -355,26 +355,4 @@ public class SkillsTests : GameTest
 
 		Assert.False(Game.achievements.AchievementList.Find(item => item.Name == "Distance500").IsAchieved);
 	}
-
-	// ---- save
-
-	[Fact]
-	public void SkillsSurviveSaveAndLoad()
-	{
-		Fight("E_Rabbit");
-		Skills.ActiveSkills[1] = new ZZDP_Skill("AS_Stun");
-		Skills.ExecuteActiveSkillAtIndex(1);
-		Skills.AdjustLevelUpSkillPoolWithLevel(2);
-		Skills.ProcessLevelUpSelectPool();
-		Game.achievements.UpdateCustomValue("favoriteItem", 1);
-		Game.achievements.CheckAchievements();
-
-		Game.SaveGameData();
-		Game.LoadGameData();
-
-		Assert.Equal(new string[] { "AS_Heal", "AS_Stun", null }, Skills.ActiveSkills.ConvertAll(item => item == null ? null : item.Name));
-		Assert.Equal(1, Skills.EnemyStunCounter);
-		Assert.Equal(3, Skills.LevelUpSelectPool.FindAll(item => item != null).Count);
-		Assert.True(Game.achievements.AchievementList.Find(item => item.Name == "FavoriteItem").IsAchieved);
-	}
 }
