@@ -51,8 +51,11 @@ public class DungeonJobsTests : GameTest
 		Assert.Single(player.Inventory);
 		WalkTo(DungeonEventType.ET_Booster);
 		Assert.Single(player.BoosterInventory);
+		WalkTo(DungeonEventType.ET_Gold);
+		WalkTo(DungeonEventType.ET_Crystal);
 
-		Assert.Equal(80, Game.dungeon.CurrentDistance);
+		// The first band of the first dungeon is walked.
+		Assert.Equal(100, Game.dungeon.CurrentDistance);
 		Assert.True(ZZSceneState<ZZFSM_DungeonPlayerTurn>().enabled);
 		Assert.Empty(Errors);
 	}

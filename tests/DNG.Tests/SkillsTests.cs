@@ -320,39 +320,26 @@ public class SkillsTests : GameTest
 	// ---- achievements
 
 	[Fact]
-	public void AchievementIsMarkedOnceItsCounterReachesTheValue()
+	public void AchievementConditionsCompareTheirCounter()
 	{
-		ZZDP_Achievement gold = Game.achievements.AchievementList.Find(item => item.Name == "ObtainGold100000");
+		ZZDP_Achievements achievements = Game.achievements;
+		ZZDP_Achievement gold = achievements.AchievementList.Find(item => item.Name == "ObtainGold100000");
+		ZZDP_Achievement favorite = achievements.AchievementList.Find(item => item.Name == "FavoriteItem");
+		// A counter that was never created (as in a save from before it existed) is not met.
+		achievements.CustomValues.Remove("distance");
 
-		Game.achievements.UpdateCustomValue("goldObtained", 99999);
-		Game.achievements.CheckAchievements();
+		achievements.UpdateCustomValue("goldObtained", 99999);
+		achievements.UpdateCustomValue("favoriteItem", 2);
+		achievements.CheckAchievements();
 		Assert.False(gold.IsAchieved);
-
-		Game.achievements.UpdateCustomValue("goldObtained", 100000);
-		Game.achievements.CheckAchievements();
-		Assert.True(gold.IsAchieved);
-		Assert.Contains(Log, line => line.Contains(gold.ID));
-	}
-
-	[Fact]
-	public void EqualsConditionHoldsOnlyOnTheValue()
-	{
-		ZZDP_Achievement favorite = Game.achievements.AchievementList.Find(item => item.Name == "FavoriteItem");
-
-		Game.achievements.UpdateCustomValue("favoriteItem", 2);
-		Game.achievements.CheckAchievements();
 		Assert.False(favorite.IsAchieved);
+		Assert.False(achievements.AchievementList.Find(item => item.Name == "Distance500").IsAchieved);
 
-		Game.achievements.UpdateCustomValue("favoriteItem", 1);
-		Game.achievements.CheckAchievements();
+		achievements.UpdateCustomValue("goldObtained", 100000);
+		achievements.UpdateCustomValue("favoriteItem", 1);
+		achievements.CheckAchievements();
+		Assert.True(gold.IsAchieved);
 		Assert.True(favorite.IsAchieved);
-	}
-
-	[Fact]
-	public void NeverCreatedCounterIsNotMet()
-	{
-		Game.achievements.CheckAchievements();
-
-		Assert.False(Game.achievements.AchievementList.Find(item => item.Name == "Distance500").IsAchieved);
+		Assert.Contains(Log, line => line.Contains(gold.ID));
 	}
 }
