@@ -23,6 +23,8 @@ public class ZZScene_Camp : ZZScene
 
 	public void OnClickCards(GameObject _obj)
 	{
+		// The upgrade tab's back button returns to the scene recorded here.
+		ZZGlobalSingletonData<ZZDP_Game>.Instance.PrevSceneName = Application.loadedLevelName;
 		LoadMenuScene("BoosterScene");
 	}
 
