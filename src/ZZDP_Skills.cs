@@ -529,34 +529,35 @@ public class ZZDP_Skills
 	}
 
 	/// <summary>
-	/// Damage of a player skill: a card of value Arg1 (Attack × Arg1 / 1000), less the enemy's
-	/// defence, spread ±10%, at least 1.
+	/// Damage of a player skill: a card of value Arg1 (Attack × Arg1 / 1000), as the enemy takes it.
 	/// </summary>
 	private int GetPlayerSkillDamage(ZZDP_Skill _skill)
 	{
-		ZZDP_Battle battle = ZZGlobalSingletonData<ZZDP_Game>.Instance.battle;
 		ZZDP_Player player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
 
-		int damage = (int)(player.Attack * int.Parse(_skill.Arg1) / 1000.0f);
-		damage -= battle.GetEnemyDefence(damage);
-		damage = battle.AdjustDamage(damage);
-		if(damage <= 0) damage = 1;
-
-		return damage;
+		return GetDamageToEnemy((int)(player.Attack * int.Parse(_skill.Arg1) / 1000.0f));
 	}
 
 	/// <summary>
 	/// Damage of a partner skill: Arg1 as a rate on the partner's attack (-150 is 150%, 20 is
-	/// attack + 20), less the enemy's defence, spread ±10%, at least 1.
+	/// attack + 20), as the enemy takes it.
 	/// </summary>
 	private int GetPartnerSkillDamage(ZZDP_Skill _skill)
 	{
-		ZZDP_Battle battle = ZZGlobalSingletonData<ZZDP_Game>.Instance.battle;
 		ZZDP_Partner partner = ZZGlobalSingletonData<ZZDP_Game>.Instance.player.CurrentPartner;
 
 		int rate = int.Parse(_skill.Arg1);
-		int damage = (rate < 0) ? GetAmount(rate, partner.Attack) : partner.Attack + rate;
-		damage -= battle.GetEnemyDefence(damage);
+		return GetDamageToEnemy((rate < 0) ? GetAmount(rate, partner.Attack) : partner.Attack + rate);
+	}
+
+	/// <summary>
+	/// A hit less the enemy's defence, spread ±10%, at least 1.
+	/// </summary>
+	private int GetDamageToEnemy(int _damage)
+	{
+		ZZDP_Battle battle = ZZGlobalSingletonData<ZZDP_Game>.Instance.battle;
+
+		int damage = _damage - battle.GetEnemyDefence(_damage);
 		damage = battle.AdjustDamage(damage);
 		if(damage <= 0) damage = 1;
 

@@ -9,20 +9,10 @@ using UnityEngine;
 /// A JSON object becomes a Dictionary&lt;string, object&gt;, an array a string[] and any other value its
 /// text, so rows are tables of string cells that the scripts parse themselves.
 /// </summary>
-public class ZZDataContainer_DNG
+public class ZZDataContainer_DNG : ZZGlobalSingletonData<ZZDataContainer_DNG>
 {
-	private static ZZDataContainer_DNG instance;
-	public static ZZDataContainer_DNG Instance
-	{
-		get
-		{
-			if( instance == null )
-			{
-				instance = new ZZDataContainer_DNG();
-			}
-			return instance;
-		}
-	}
+	// Dates stay text, like every other cell.
+	private static readonly JsonSerializerSettings settings = new JsonSerializerSettings { DateParseHandling = DateParseHandling.None };
 
 	public Dictionary<string, object> Partners { get; private set; }
 	public Dictionary<string, object> Jobs { get; private set; }
@@ -52,7 +42,7 @@ public class ZZDataContainer_DNG
 	public Dictionary<string, object> Gameflags { get; private set; }
 	public Dictionary<string, object> Soundlist { get; private set; }
 
-	private ZZDataContainer_DNG()
+	public ZZDataContainer_DNG()
 	{
 		Partners = LoadTable( "Partners" );
 		Jobs = LoadTable( "Jobs" );
@@ -86,9 +76,6 @@ public class ZZDataContainer_DNG
 	private static Dictionary<string, object> LoadTable( string name )
 	{
 		TextAsset asset = Resources.Load( "Tables/" + name ) as TextAsset;
-
-		// Dates stay text, like every other cell.
-		JsonSerializerSettings settings = new JsonSerializerSettings { DateParseHandling = DateParseHandling.None };
 
 		return ToPlain( JsonConvert.DeserializeObject<JObject>( asset.text, settings ) ) as Dictionary<string, object>;
 	}
