@@ -76,6 +76,7 @@ public class ZZFSM_BattleEnemyTurn: ZZFSMState {
 				yield return new WaitForSeconds(delay);
 				
 			}else{
+				battle.CurrentTurn = BattleTurn.BT_Enemy;
 				battle.ProcessEnemyAction();
 				delay = ProcessEnemyAction();
 				yield return new WaitForSeconds(delay);

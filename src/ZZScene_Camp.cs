@@ -64,10 +64,15 @@ public class ZZScene_Camp : ZZScene
 
 	/// <summary>
 	/// Goes back to the dungeon scene that ZZScene_Dungeon.OnClickCamp left. It is named here, not
-	/// read from PrevSceneName, which the camp's screens overwrite for their own back buttons.
+	/// read from PrevSceneName, which the camp's screens overwrite for their own back buttons. The
+	/// escape is shown only while a dungeon is under way, and does its work only then.
 	/// </summary>
 	public void OnClickEscape(GameObject _obj)
 	{
+		if (!ZZGlobalSingletonData<ZZDP_Game>.Instance.dungeon.IsInDungeon)
+		{
+			return;
+		}
 		ZZSoundManager.Instance.PlayEffect("SE_UI_ButtonCamp");
 		Application.LoadLevel("DungeonScene");
 	}

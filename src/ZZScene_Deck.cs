@@ -13,11 +13,11 @@ public class ZZScene_Deck : ZZScene
 	{
 		ZZGlobalSingletonData<ZZDP_Game>.Instance.HasBackButton = true;
 
-		// The job the status screen left on display, else the equipped one.
-		ZZDP_Job job = ZZGlobalSingletonData<ZZDP_Game>.Instance.camp.TargetJob;
-		if (job == null)
+		// The job the status screen has on display, else the equipped one.
+		ZZDP_Job job = ZZGlobalSingletonData<ZZDP_Game>.Instance.player.CurrentJob;
+		if (IsFromJobScreen)
 		{
-			job = ZZGlobalSingletonData<ZZDP_Game>.Instance.player.CurrentJob;
+			job = ZZGlobalSingletonData<ZZDP_Game>.Instance.camp.TargetJob;
 		}
 
 		List<ZZDP_Card> cards = new ZZDP_CardPacks().GetCardsByJobName(job.Name);
@@ -40,6 +40,15 @@ public class ZZScene_Deck : ZZScene
 		BroadCastViewMessage("CreateDeckTable", param);
 	}
 
+	/// <summary>
+	/// True when the job screen opened the deck (it records itself in PrevSceneName); the cards
+	/// menu's tabs do not.
+	/// </summary>
+	private bool IsFromJobScreen
+	{
+		get { return ZZGlobalSingletonData<ZZDP_Game>.Instance.PrevSceneName == "PlayerStatusScene"; }
+	}
+
 	public void OnClickUpgradeScene(GameObject _obj)
 	{
 		ZZSoundManager.Instance.PlayEffect("SE_UI_ItemSelect");
@@ -55,6 +64,6 @@ public class ZZScene_Deck : ZZScene
 	public void OnClickBack(GameObject _obj)
 	{
 		ZZSoundManager.Instance.PlayEffect("SE_UI_Back");
-		Application.LoadLevel("CampScene");
+		Application.LoadLevel(IsFromJobScreen ? "PlayerStatusScene" : "CampScene");
 	}
 }

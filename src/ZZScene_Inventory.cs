@@ -282,6 +282,8 @@ public class ZZScene_Inventory : ZZScene
 
 			dpItems[selectItemIndex].Count = dpItem.Count;
 			
+			// A refusal leaves no level-up to show.
+			isLevelUp = false;
 			OnClickItem(selectItemIndex);
 
 			Hashtable popupTable = new Hashtable();
