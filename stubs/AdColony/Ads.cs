@@ -13,11 +13,10 @@ namespace AdColony
 		public static event Action<InterstitialAd> OnExpiring;
 		public static event Action<string, bool, string, int> OnRewardGranted;
 		public static event Action<List<Zone>> OnConfigurationCompleted;
-		public static event Action<InterstitialAd> OnClosed;
 
 		public static void Configure(string appId, AppOptions appOptions, params string[] zoneIds)
 		{
-			OnConfigurationCompleted?.Invoke(zoneIds.Select(id => new Zone { Identifier = id }).ToList());
+			OnConfigurationCompleted?.Invoke(zoneIds.Select(id => new Zone()).ToList());
 		}
 
 		public static void RequestInterstitialAd(string zoneId, AdOptions adOptions)
@@ -25,24 +24,21 @@ namespace AdColony
 			OnRequestInterstitial?.Invoke(new InterstitialAd { ZoneId = zoneId });
 		}
 
-		/// <summary>Plays the ad to its end: the reward is granted, then the ad closes.</summary>
+		/// <summary>Plays the ad to its end: the reward is granted.</summary>
 		public static void ShowAd(InterstitialAd ad)
 		{
 			Debug.Log("AdColony: ad shown");
 			OnRewardGranted?.Invoke(ad.ZoneId, true, "reward", 1);
-			OnClosed?.Invoke(ad);
 		}
 	}
 
 	public class InterstitialAd
 	{
 		public string ZoneId;
-		public bool Expired;
 	}
 
 	public class Zone
 	{
-		public string Identifier;
 	}
 
 	public class AdOptions

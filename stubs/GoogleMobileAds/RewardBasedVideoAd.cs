@@ -55,11 +55,8 @@ namespace GoogleMobileAds.Api
 
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-		public event EventHandler<EventArgs> OnAdOpening;
-		public event EventHandler<EventArgs> OnAdStarted;
 		public event EventHandler<EventArgs> OnAdClosed;
 		public event EventHandler<Reward> OnAdRewarded;
-		public event EventHandler<EventArgs> OnAdLeavingApplication;
 
 		public void LoadAd(AdRequest request, string adUnitId)
 		{
@@ -72,7 +69,7 @@ namespace GoogleMobileAds.Api
 			return loaded;
 		}
 
-		/// <summary>Plays the loaded ad to its end: opening, started, rewarded, then closed (the ad is used up by then).</summary>
+		/// <summary>Plays the loaded ad to its end: rewarded, then closed (the ad is used up by then).</summary>
 		public void Show()
 		{
 			if (!loaded)
@@ -81,8 +78,6 @@ namespace GoogleMobileAds.Api
 			}
 			Debug.Log("AdMob: rewarded video shown");
 			loaded = false;
-			OnAdOpening?.Invoke(this, EventArgs.Empty);
-			OnAdStarted?.Invoke(this, EventArgs.Empty);
 			OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
@@ -91,7 +86,6 @@ namespace GoogleMobileAds.Api
 	public class AdSize
 	{
 		public static readonly AdSize Banner = new AdSize();
-		public static readonly AdSize SmartBanner = new AdSize();
 	}
 
 	public enum AdPosition

@@ -66,11 +66,8 @@ namespace UnityEngine
 
 	public class AndroidJavaProxy
 	{
-		public readonly string javaInterface;
-
 		public AndroidJavaProxy(string javaInterface)
 		{
-			this.javaInterface = javaInterface;
 		}
 
 		/// <summary>What the Java side does on a callback: calls the proxy's C# method of that name and argument count.</summary>

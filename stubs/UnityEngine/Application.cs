@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Application: scene loading by name through the host's SceneLoader, quit, URLs, the log event.
 using System;
-using System.IO;
 
 namespace UnityEngine
 {
@@ -17,11 +16,6 @@ namespace UnityEngine
 		public static Func<string, bool> SceneExists;
 
 		public static string loadedLevelName { get; internal set; } = "";
-
-		public static string persistentDataPath
-		{
-			get { return Directory.GetCurrentDirectory(); }
-		}
 
 		public static void LoadLevel(string name)
 		{

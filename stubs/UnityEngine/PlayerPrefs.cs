@@ -11,7 +11,6 @@ namespace UnityEngine
 		sealed class Store
 		{
 			public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
 		}
 
@@ -46,26 +45,9 @@ namespace UnityEngine
 			return Data.Ints.TryGetValue(key, out int value) ? value : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return Data.Floats.TryGetValue(key, out float value) ? value : defaultValue;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			return Data.Strings.TryGetValue(key, out string value) ? value : defaultValue;
-		}
-
-		public static void SetInt(string key, int value)
-		{
-			DeleteKey(key);
-			Data.Ints[key] = value;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			DeleteKey(key);
-			Data.Floats[key] = value;
 		}
 
 		public static void SetString(string key, string value)
@@ -76,13 +58,12 @@ namespace UnityEngine
 
 		public static bool HasKey(string key)
 		{
-			return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
+			return Data.Ints.ContainsKey(key) || Data.Strings.ContainsKey(key);
 		}
 
 		public static void DeleteKey(string key)
 		{
 			Data.Ints.Remove(key);
-			Data.Floats.Remove(key);
 			Data.Strings.Remove(key);
 		}
 

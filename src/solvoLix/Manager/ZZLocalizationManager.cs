@@ -17,7 +17,8 @@ namespace solvoLix.Manager
 		private Dictionary<string, Dictionary<string, string>> texts;
 
 		/// <summary>
-		/// The current language's text for the key, or the key itself when there is none.
+		/// The current language's text for the key (English's when the language has no table of its
+		/// own), or the key itself when there is none.
 		/// </summary>
 		public string Get(string _key)
 		{
@@ -28,8 +29,12 @@ namespace solvoLix.Manager
 			}
 
 			Dictionary<string, string> language;
+			if (!texts.TryGetValue(currentLanguage, out language))
+			{
+				language = texts["English"];
+			}
 			string text;
-			if (texts.TryGetValue(currentLanguage, out language) && language.TryGetValue(_key, out text))
+			if (language.TryGetValue(_key, out text))
 			{
 				return text;
 			}

@@ -12,7 +12,7 @@ namespace solvoLix.Manager
 		public float currentBGMVolume = 1f;
 		public float currentEffectVolume = 1f;
 
-		// Sound name -> clip resource path.
+		// Sound name -> clip resource path. There are no clips here, so the table is empty.
 		private Dictionary<string, object> soundList = new Dictionary<string, object>();
 
 		public void LoadSoundList(Dictionary<string, object> _soundList)
