@@ -1,6 +1,7 @@
 using UnityEngine;
+using DraraVo.Common;
 
-namespace DraraVo.Common
+namespace DraraVo.OneSpot
 {
 	internal class OneSpotAdPlugin{
 
@@ -17,7 +18,6 @@ namespace DraraVo.Common
 			oneSpotAd = new AndroidJavaObject("com.prirelin.displayad.common.unity.DraraVoUnityOneSpot", currentActivity, new OneSpotEventCallbackListener(listener));
 		}
 
-		// 광고 호출
 		public void showOneSpotAd(string spotkey)
 		{
 			oneSpotAd.Call("showOneSpotAd", spotkey);

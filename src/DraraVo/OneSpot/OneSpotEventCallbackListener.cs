@@ -1,6 +1,7 @@
 using UnityEngine;
+using DraraVo.Common;
 
-namespace DraraVo.Common
+namespace DraraVo.OneSpot
 {
 	/// <summary>
 	/// Proxy for the native one-spot callback interface; the Java side calls these methods by name.
