@@ -190,6 +190,9 @@ public class BattleJobsTests : GameTest
 		Play("click OnClickAdvertisement", "wait 1", "click OnClickPopUpOKAdvertisementBonus", "click OnClickPopUpCrystal", "wait 3");
 		Assert.Equal(20, Game.player.Crystal);
 		Assert.Equal(500, Game.player.CurrentWaypoint);
+		Assert.Equal(500, Game.achievements.CustomValues["distance"]);
+		Assert.True(Game.achievements.AchievementList.Find(item => item.Name == "Distance500").IsAchieved);
+		Assert.False(Game.achievements.AchievementList.Find(item => item.Name == "Distance1000").IsAchieved);
 		Assert.Single(Game.player.Inventory);
 		Assert.Equal("DungeonResultScene", Application.loadedLevelName);
 		Assert.Equal(1, Game.dungeon.GetCurrentDungeonClearCount());
@@ -250,7 +253,7 @@ public class BattleJobsTests : GameTest
 
 		Assert.Equal("E_Mimic", Game.battle.Enemy.Name);
 		Assert.Contains("view: ShowFXSurpriseEncount_Enemy {ResourceName=Mimic}", Log);
-		Assert.Equal("enemy turn", TurnsSince(Log.IndexOf("start state"))[0]);
+		Assert.Equal(new[] { "enemy turn", "player turn" }, TurnsSince(Log.IndexOf("start state"))[0..2]);
 		Assert.Empty(Errors);
 	}
 

@@ -83,6 +83,10 @@ public class CampJobsTests : GameTest
 
 		Play("load CampScene", "click OnClickEscape", "wait 1");
 		Assert.Equal("DungeonScene", Scene);
+
+		// Once the dungeon is left, the camp's escape has no dungeon to go back to.
+		Play("click OnClickEscape", "click OnClickDungeonExitOK", "wait 1", "click OnClickEscape", "wait 1");
+		Assert.Equal("CampScene", Scene);
 		Assert.Empty(Errors);
 	}
 
@@ -149,6 +153,16 @@ public class CampJobsTests : GameTest
 		Assert.Equal("SkillListScene", Scene);
 		Play("click OnClickBack", "wait 1");
 		Assert.Equal("PlayerStatusScene", Scene);
+
+		// The deck opened here shows the job on display and goes back here; opened from the cards
+		// menu it shows the equipped job.
+		Play("click OnClickJobDeck", "wait 1");
+		Assert.Contains(Log, line => line.StartsWith("view: ShowDeckInfo") && line.EndsWith("resourceName=HolyGuardian}"));
+		Play("click OnClickBack", "wait 1");
+		Assert.Equal("PlayerStatusScene", Scene);
+		Play("click OnClickBack", "wait 1", "click OnClickCards", "wait 1", "click OnClickDeckScene", "wait 1");
+		Assert.EndsWith("resourceName=DungeonExplorer}", Log.FindLast(line => line.StartsWith("view: ShowDeckInfo")));
+		Play("click OnClickBack", "wait 1", "click OnClickCharacters", "wait 1");
 
 		// The screen shows the job left in TargetJob, and confirm equips that one.
 		Play("click OnClickJobConfirm");

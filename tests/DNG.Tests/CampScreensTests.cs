@@ -1,14 +1,11 @@
 using System;
-using System.Reflection;
-using DraraVo.Common;
-using DraraVo.Interstitial;
 using solvoLix.Manager;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The camp's screens as a player reaches them from the camp menu: summoning, partners, inventory,
-/// cards, shops; the achievements they feed, and the ad plug-in's bridge calls.
+/// cards, shops; the achievements they feed, and the ad plug-in's example.
 /// </summary>
 public class CampScreensTests : GameTest
 {
@@ -89,12 +86,22 @@ public class CampScreensTests : GameTest
 		Assert.Equal(1, flower.Count);
 		Assert.Equal(flower.Price, Player.Gold);
 
+		// One short of her next level, the food's gift levels her up.
+		ZZDP_Partner fairy = Player.CurrentPartner;
+		fairy.CurrentAffection = fairy.NextAffection - 1;
 		Play("click OnClickPartners", "wait 1", "click OnClickPartnerPortrait 0", "wait 1", "click OnClickPresent", "wait 1",
-			"click OnClickItem 1", "click OnClickPresent", "click OnClickPopUpOK", "click OnClickBack", "wait 1");
+			"click OnClickItem 1", "click OnClickPresent", "click OnClickPopUpOK", "wait 1");
 		Assert.Equal(0, food.Count);
-		Assert.True(Player.CurrentPartner.CurrentAffection > 0);
+		Assert.Contains(Log, line => line.StartsWith("view: ShowPartnerLevelUp {"));
 		Assert.Equal(1, Game.achievements.CustomValues["partnerPresentCount"]);
 		Assert.Equal(0, Saved.player.Inventory[1].Count);
+
+		// At her maximum level she refuses the gift, which leaves no level-up to show.
+		fairy.Level = fairy.MaxLevel;
+		int from = Log.Count;
+		Play("click OnClickItem 0", "click OnClickPresent", "click OnClickPopUpOK", "wait 1", "click OnClickBack", "wait 1");
+		Assert.Equal(0, flower.Count);
+		Assert.DoesNotContain(Log.GetRange(from, Log.Count - from), line => line.StartsWith("view: ShowPartnerLevelUp {"));
 
 		// Back from the present mode leaves it: the camp's inventory sells again.
 		Assert.Equal("PartnerStatusScene", Application.loadedLevelName);
@@ -141,49 +148,16 @@ public class CampScreensTests : GameTest
 	}
 
 	[Fact]
-	public void BossClearRaisesTheDistanceCounterAndItsAchievement()
-	{
-		Game.dungeon.CurrentDistance = 500;
-		Game.dungeon.IsInDungeon = true;
-		Game.battle.Type = GameDefine.MonsterType.MT_Boss;
-		Game.battle.PrepareBattle();
-		Game.battle.Enemy.CurrentHP = 1;
-		Start("BattleScene");
-		Play("wait 2");
-		int attack = Player.Hand.FindIndex(card => card.BattleCardType == ZZDP_Card.CardBattleType.Attack);
-
-		Play("click OnClickCardSelect " + attack, "click OnClickCardSelect " + attack, "wait 10",
-			"click OnClickPopUpOKLevelUp", "wait 5", "click OnClickPopUpWaypoint", "wait 5", "click OnClickPopUpCrystal", "wait 5");
-
-		Assert.Equal(500, Game.achievements.CustomValues["distance"]);
-		Assert.True(Game.achievements.AchievementList.Find(item => item.Name == "Distance500").IsAchieved);
-		Assert.False(Game.achievements.AchievementList.Find(item => item.Name == "Distance1000").IsAchieved);
-		Assert.Equal("DungeonResultScene", Application.loadedLevelName);
-		Assert.Empty(Errors);
-	}
-
-	[Fact]
 	public void AdPlugInCallsReachTheBridgeAndItsCallbackRaisesTheEvent()
 	{
-		DraraVo.DraraVoPlugin.init();
-		DraraVo.DraraVoPlugin.showEndingAd("spot");
-		Interstitial ad = new Interstitial("spot");
-		ad.showInterstitialAd();
-		GGManager.showAD(1);
-		Assert.Contains("Android: com.prirelin.displayad.common.unity.DraraVoUnity.showEndingAd(spot)", Log);
-		Assert.Contains("Android: com.prirelin.displayad.common.unity.DraraVoUnityInterstitial.showInterstitialAd(spot)", Log);
+		// The example plays the caller's part and then the Java side's answers.
+		AdPlugin.Program.Main();
+
+		Assert.Contains("Android: com.prirelin.displayad.common.unity.DraraVoUnity.showEndingAd(ending-spot)", Log);
+		Assert.Contains("Android: com.prirelin.displayad.common.unity.DraraVoUnityInterstitial.showInterstitialAd(interstitial-spot)", Log);
 		Assert.Contains("Android: org.roid.sharp.ILBridge.mediaLoadNative()", Log);
-
-		// The Java side calls back on the listener the plug-in handed to the bridge.
-		ErrorResult failed = null;
-		ad.OnInterstitialReceiveFailed += (sender, e) => failed = e;
-		object plugin = typeof(Interstitial).GetField("interstitialPlugin", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ad);
-		AndroidJavaObject bridge = (AndroidJavaObject)plugin.GetType().GetField("interstitialAd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plugin);
-		AndroidJavaProxy listener = (AndroidJavaProxy)bridge.constructorArgs[1];
-		listener.Invoke("AdLoadFailed", new object[] { 3, "no fill" });
-
-		Assert.Equal(3, failed.errorCode);
-		Assert.Equal("no fill", failed.errorMessage);
+		Assert.Contains("event: OnInterstitialReceiveFailed errorCode=3, errorMessage=no fill", Log);
+		Assert.Contains("event: OnBtnClickListener finish=True", Log);
 		Assert.Empty(Errors);
 	}
 
@@ -228,23 +202,17 @@ public class CampScreensTests : GameTest
 	public void EveryFifthAndTenthStampDrawsFromTheBetterTables()
 	{
 		Player.Crystal = 100;
-		for (int i = 0; i < 4; ++i)
+		foreach (var (rarity, crystal) in new[] { (PartnerRarity.Rare, 65), (PartnerRarity.SuperRare, 15) })
 		{
-			Player.StampPartnerPool.Add(new ZZDP_Partner("P_Fairy"));
+			for (int i = 0; i < 4; ++i)
+			{
+				Player.StampPartnerPool.Add(new ZZDP_Partner("P_Fairy"));
+			}
+			Start("GachaScene");
+			Play("click OnClickGacha", "click OnClickPopUpOK", "wait 4");
+			Assert.Equal(rarity, Player.StampPartnerPool[Player.StampPartnerPool.Count - 1].Rarity);
+			Assert.Equal(crystal, Player.Crystal);
 		}
-		Start("GachaScene");
-		Play("click OnClickGacha", "click OnClickPopUpOK", "wait 4");
-		Assert.Equal(PartnerRarity.Rare, Player.StampPartnerPool[4].Rarity);
-		Assert.Equal(65, Player.Crystal);
-
-		for (int i = 0; i < 4; ++i)
-		{
-			Player.StampPartnerPool.Add(new ZZDP_Partner("P_Fairy"));
-		}
-		Start("GachaScene");
-		Play("click OnClickGacha", "click OnClickPopUpOK", "wait 4");
-		Assert.Equal(PartnerRarity.SuperRare, Player.StampPartnerPool[9].Rarity);
-		Assert.Equal(15, Player.Crystal);
 		// The partner-get screen counts the super rare partners for their achievements.
 		Assert.Equal(1, Game.achievements.CustomValues["obtain" + Player.StampPartnerPool[9].Name.Substring(2)]);
 	}
@@ -252,18 +220,20 @@ public class CampScreensTests : GameTest
 	[Fact]
 	public void UpgradeNeedsGoldAndStopsAtTheLastRank()
 	{
-		Player.Gold = 999;
+		Player.Gold = 98999;
+		Player.LevelCharge = 49;
 		Start("UpgradeScene");
 
 		Play("click OnClickUpgradeCharge", "click OnClickPopUpOK");
 		Assert.Contains("view: ShowPopUp {isYesNo=False, msg=ShopGoldBuy_text}", Log);
-		Assert.Equal(new[] { 0, 999 }, new[] { Player.LevelCharge, Player.Gold });
+		Assert.Equal(new[] { 49, 98999 }, new[] { Player.LevelCharge, Player.Gold });
 
-		// The rate table ends at rank 2.
-		Player.LevelCharge = 2;
-		Play("click OnClickUpgradeCharge");
+		// Rank 50 is the last: it counts for the achievement, and no upgrade goes past it.
+		Player.Gold = 99000;
+		Play("click OnClickUpgradeCharge", "click OnClickPopUpCharge", "click OnClickUpgradeCharge");
 		Assert.Contains("view: ShowPopUp {isYesNo=False, msg=UpgradeMax_text}", Log);
-		Assert.Equal(new[] { 2, 999 }, new[] { Player.LevelCharge, Player.Gold });
+		Assert.Equal(new[] { 50, 0 }, new[] { Player.LevelCharge, Player.Gold });
+		Assert.True(Game.achievements.AchievementList.Find(item => item.Name == "MaxUpgrade1").IsAchieved);
 	}
 
 	[Fact]
