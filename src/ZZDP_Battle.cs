@@ -424,10 +424,9 @@ public class ZZDP_Battle
 
     public void ProcessPlayerChargeWithCard(ZZDP_Card _card)
     {
-        // Existing charge is counted once in the new amount and once more by +=, so each charge
-        // card roughly doubles what is stored: 100 stored plus a 50 card gives 250.
+        // The new amount includes what is stored: 100 stored plus a 50 card gives 150.
         int charge      = (int)(_card.CardValue * SkillRate * ChargeEnhance + ChargeValue);
-        ChargeValue     += charge;
+        ChargeValue     = charge;
     }
 
     /// <summary>
@@ -618,14 +617,14 @@ public class ZZDP_Battle
             attackRate *= skills.PartnerAttackRateBonus;
         }
 
-        // Miss is set first so that a roll that fails leaves it in place; a hit deals 0 damage
-        // otherwise.
+        // Miss is set first so that a roll that fails leaves it in place; a hit clears it.
         skills.PartnerSkill     = PartnerSkillType.kPartnerSkillType_Miss;
 
         int damage          = 0;
         if (randomRange < attackRate)
         {
             damage              = GetPartnerDamage();
+            skills.PartnerSkill = PartnerSkillType.kPartnerSkillType_NoAction;
         }
         Enemy.CurrentHP     -= damage;
 

@@ -702,7 +702,7 @@ public class ZZDP_Dungeon
 			int rareCount = 0;
 			for (int i = 1; i <= 20; i++) {
 				DungeonEventType eventType = EventQueue[start+20*z+i];
-				if(eventType != DungeonEventType.ET_Invalid && 
+				if(eventType == DungeonEventType.ET_Invalid && 
 					eventType == DungeonEventType.ET_Monster)
 				{
 					rareCount++;
@@ -715,7 +715,7 @@ public class ZZDP_Dungeon
 			rareCount = 0;
 			for (int i = 1; i <= 20; i++) {
 				DungeonEventType eventType = EventQueue[start+20*z+i];
-				if(eventType != DungeonEventType.ET_Invalid &&
+				if(eventType == DungeonEventType.ET_Invalid &&
 					eventType == DungeonEventType.ET_Monster)
 				{
 					rareCount++;
@@ -764,7 +764,7 @@ public class ZZDP_Dungeon
 			
 			for (int i = 1; i <= patchSize; i++) {
 				DungeonEventType eventType = EventQueue[start + z * patchSize + i];
-				if(eventType != DungeonEventType.ET_Invalid &&
+				if(eventType == DungeonEventType.ET_Invalid &&
 					(emptyCount+ monsterPosition ) % patchSize!= 0 )
 				{
 					emptyCount++;
@@ -776,7 +776,7 @@ public class ZZDP_Dungeon
 			emptyCount = 0;
 			for (int i = 1; i <= patchSize; i++) {
 				DungeonEventType eventType = EventQueue[start + z * patchSize + i];
-				if(eventType != DungeonEventType.ET_Invalid &&
+				if(eventType == DungeonEventType.ET_Invalid &&
 					(emptyCount+ monsterPosition ) % patchSize!= 0 )
 				{
 					emptyCount++;
@@ -840,7 +840,7 @@ public class ZZDP_Dungeon
             if (i % 20 == 0)
             {
                 string monsterStr = ZZDataContainer_DNG.Instance.Bossmonsterschallenge["Item "+currentPartnerNumber] as string;
-                if (monsterStr != null && string.Equals(monsterStr, "None"))
+                if (monsterStr != null && !string.Equals(monsterStr, "None"))
 				{
 					EventQueue.Add(DungeonEventType.ET_MonsterBoss);
 				}

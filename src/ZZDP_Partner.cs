@@ -289,7 +289,7 @@ public class ZZDP_Partner
 	{
 		get
 		{
-			// Progress within the current band, 0 to 1; divides by zero if the band bounds match.
+			// Progress within the current band.
 			return ((float)CurrentAffection - (float)PrevAffection) / ((float)NextAffection - (float)PrevAffection);
 		}
 	}
@@ -421,8 +421,9 @@ public class ZZDP_Partner
 		// 다음 레벨로 레벨에 소요되는 경험치
 		string str = ZZDataContainer_DNG.Instance.Partnerexp[ "Item " + Level ] as string;
 		
-		// Prev 는 현재 Next로
-		PrevAffection = NextAffection;
+		// Prev 는 이전 레벨의 Next로
+		if( Level > 1 )
+			PrevAffection = int.Parse( ZZDataContainer_DNG.Instance.Partnerexp[ "Item " + ( Level - 1 ) ] as string );
 		
 		if( Level == 1 )
 			PrevAffection = 0;

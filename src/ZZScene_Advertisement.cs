@@ -28,7 +28,7 @@ public class ZZScene_Advertisement : MonoBehaviour
 		// 광고의 인스턴스를 가져옵니다.
 		this.rewardBasedVideo = RewardBasedVideoAd.Instance;
 
-		// RewardBasedVideoAd is a singleton, so handlers should only be registered once.
+		// RewardBasedVideoAd is a singleton, so OnDestroy removes these handlers again.
 		this.rewardBasedVideo.OnAdLoaded += this.HandleRewardBasedVideoLoaded;
 		this.rewardBasedVideo.OnAdFailedToLoad += this.HandleRewardBasedVideoFailedToLoad;
 		this.rewardBasedVideo.OnAdRewarded += this.HandleRewardBasedVideoRewarded;
@@ -117,16 +117,22 @@ public class ZZScene_Advertisement : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The AdColony events are static, so every handler added in RegisterForAdColonyCallbacks must
-	/// be removed here; otherwise a destroyed scene object would still receive them.
+	/// The AdColony events and the AdMob video are shared, so every handler added in Awake and
+	/// RegisterForAdColonyCallbacks must be removed here; otherwise a destroyed scene object would
+	/// still receive them.
 	/// </summary>
 	private void OnDestroy() {
 		Debug.Log("AdScene OnDestroy");
 		AdColony.Ads.OnRequestInterstitial -= OnRequestInterstitial;
 		AdColony.Ads.OnRequestInterstitialFailedWithZone -= OnRequestInterstitialFailedWithZone;
 		AdColony.Ads.OnExpiring -= OnExpiring;
+		AdColony.Ads.OnClosed -= OnClosed;
 		AdColony.Ads.OnRewardGranted -= OnRewardGranted;
 		AdColony.Ads.OnConfigurationCompleted -= OnConfigurationCompleted;
+		this.rewardBasedVideo.OnAdLoaded -= this.HandleRewardBasedVideoLoaded;
+		this.rewardBasedVideo.OnAdFailedToLoad -= this.HandleRewardBasedVideoFailedToLoad;
+		this.rewardBasedVideo.OnAdRewarded -= this.HandleRewardBasedVideoRewarded;
+		this.rewardBasedVideo.OnAdClosed -= this.HandleRewardBasedVideoClosed;
 	}
 	
 	private void RegisterForAdColonyCallbacks()
@@ -136,6 +142,7 @@ public class ZZScene_Advertisement : MonoBehaviour
 		AdColony.Ads.OnRequestInterstitial += OnRequestInterstitial;
 		AdColony.Ads.OnRequestInterstitialFailedWithZone += OnRequestInterstitialFailedWithZone;
 		AdColony.Ads.OnExpiring += OnExpiring;
+		AdColony.Ads.OnClosed += OnClosed;
 
 		AdColony.Ads.OnRewardGranted += OnRewardGranted;
 		AdColony.Ads.OnConfigurationCompleted += OnConfigurationCompleted;

@@ -138,10 +138,10 @@ public class ZZScene_Option : ZZScene
                 if (partner == null)
                 {
                     userMsg = "Coupon_Sabori_text";
-                    // Adds the partner and 40 crystals without saving here; they are kept only
-                    // once a later save runs, such as the one in OnClickBack.
+                    // Adds the partner and 40 crystals and saves them at once.
                     player.PartnerPool.Add(new ZZDP_Partner("P_Sabori"));
                     player.Crystal += 40;
+                    ZZGlobalSingletonData<ZZDP_Game>.Instance.SaveGameData();
                 }
                 else
                 {

@@ -313,10 +313,9 @@ public class ZZVRP_Enemy : ZZViewReceiverPanel {
 	}
 
 	public void ShowFXEnemyDead() {
-		// Kill() with no target stops every running HOTween tween, including the looping rage tint
-		// started by ShowFXAngry; without it that endless loop would keep recolouring the dying
-		// sprite.
-		HOTween.Kill();
+		// Stops the sprite's tweens, including the looping rage tint started by ShowFXAngry;
+		// without it that endless loop would keep recolouring the dying sprite.
+		HOTween.Kill(this.sprites["Sprite - Enemy"]);
 
 		ZZGUIModifierSprite sprite = this.sprites["Sprite - Enemy"];
 

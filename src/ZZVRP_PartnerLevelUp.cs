@@ -93,6 +93,7 @@ public class ZZVRP_PartnerLevelUp : ZZViewReceiverPanel
     /// </summary>
     public IEnumerator UpdateLevelUp(Hashtable _parameter)
     {
+        guiObjects["Button - OK"].SetActive(false);
         UpdatePortrait(_parameter);
         yield return new WaitForSeconds(0.2f);
 
@@ -111,6 +112,7 @@ public class ZZVRP_PartnerLevelUp : ZZViewReceiverPanel
     /// </summary>
     public IEnumerator UpdateLevelUpWithSkill(Hashtable _parameter)
     {
+        guiObjects["Button - OK"].SetActive(false);
         UpdatePortrait(_parameter);
         yield return new WaitForSeconds(0.2f);
 
@@ -158,6 +160,7 @@ public class ZZVRP_PartnerLevelUp : ZZViewReceiverPanel
         else
         {
             guiObjects["Label - LB"].SetActive(false);
+            guiObjects["Label - Level"].SetActive(true);
             labels["Label - Level"].Text = prevLevel + " > " + level;
         }
         labels["Label - Hp"].Text = prevHp + " > " + hp;
@@ -194,6 +197,7 @@ public class ZZVRP_PartnerLevelUp : ZZViewReceiverPanel
             labels["Label - SkillName"].Text = ZZLocalizationManager.Instance.Get(skillName);
             labels["Label - SkillDesc"].Text = ZZLocalizationManager.Instance.Get(skillName + "_desc");
             labels["Label - Rate"].Text = skillValue + "%";
+            guiObjects["Label - Rate"].SetActive(true);
 
             sprites["Sprite - Icon"].SpriteName = "UI_SkillNameIcon_Like";
 
@@ -209,6 +213,7 @@ public class ZZVRP_PartnerLevelUp : ZZViewReceiverPanel
             labels["Label - SkillName"].Text = ZZLocalizationManager.Instance.Get(skillName);
             labels["Label - SkillDesc"].Text = ZZLocalizationManager.Instance.Get(skillName + "_desc");
             labels["Label - Count"].Text = skillValue.ToString();
+            guiObjects["Label - Count"].SetActive(true);
 
             sprites["Sprite - Icon"].SpriteName = "UI_SkillNameIcon_Love";
 

@@ -224,7 +224,7 @@ public class ZZVRP_PartnerStatus : ZZViewReceiverPanel
 			case AffectionState.AS_Love:
 				sprites["Sprite - Normal"].SpriteName = ZZLocalizationManager.Instance.Get( "UI_ViewTab_Normal_Normal" );
 				sprites["Sprite - Like"].SpriteName	= ZZLocalizationManager.Instance.Get( "UI_ViewTab_Like_Normal" );
-				sprites["Sprite - Love"].SpriteName	= ZZLocalizationManager.Instance.Get( "UI_ViewTab_Like_Normal" );
+				sprites["Sprite - Love"].SpriteName	= ZZLocalizationManager.Instance.Get( "UI_ViewTab_Love_Normal" );
 				break;
 		}
 

@@ -85,10 +85,9 @@ public class ZZVRP_PlayerLevelUp : ZZViewReceiverPanel
     {
         var selectedIndex = (int)_param ["index"];
 
-        // Expects exactly three panels; with fewer, as after null entries or before the panels
-        // exist, the list index goes out of range.
-        for (int i = 0; i < 3; i++) {
-            if (i == selectedIndex) {
+        // Null entries have no panel, so each panel is matched by the index it was given.
+        for (int i = 0; i < skillPanels.Count; i++) {
+            if (skillPanels [i].GetComponent<ZZVRP_SkillPanel> ().Index == selectedIndex) {
                 skillPanels [i].SendMessage ("ShowBGSelected");
             } else {
                 skillPanels [i].SendMessage ("HideBGSelected");
@@ -109,8 +108,11 @@ public class ZZVRP_PlayerLevelUp : ZZViewReceiverPanel
 
         ZZScene.Instance.BroadCastViewMessage ("HideGrayLayer", param);
 
-        // Only drops the references; the panel objects stay under the anchor, which is then
-        // hidden.
+        // The panels and the message's endless fade go, so the next level-up starts afresh.
+        HOTween.Kill (labels ["Label - Message"]);
+        skillPanels.ForEach (delegate(GameObject panel) {
+            Destroy (panel);
+        });
         skillPanels.Clear ();
 
         guiObjects ["AnchorPoint - PlayerLevelUp"].SetActive (false);

@@ -1,4 +1,4 @@
-// Stand-in for the AdColony SDK (namespace AdColony): configuring, requesting and showing succeed at once; a shown ad grants its reward.
+// Stand-in for the AdColony SDK (namespace AdColony): configuring, requesting and showing succeed at once; a shown ad closes and grants its reward.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +11,7 @@ namespace AdColony
 		public static event Action<InterstitialAd> OnRequestInterstitial;
 		public static event Action<string> OnRequestInterstitialFailedWithZone;
 		public static event Action<InterstitialAd> OnExpiring;
+		public static event Action<InterstitialAd> OnClosed;
 		public static event Action<string, bool, string, int> OnRewardGranted;
 		public static event Action<List<Zone>> OnConfigurationCompleted;
 
@@ -24,10 +25,11 @@ namespace AdColony
 			OnRequestInterstitial?.Invoke(new InterstitialAd { ZoneId = zoneId });
 		}
 
-		/// <summary>Plays the ad to its end: the reward is granted.</summary>
+		/// <summary>Plays the ad to its end: it closes, then the reward is granted.</summary>
 		public static void ShowAd(InterstitialAd ad)
 		{
 			Debug.Log("AdColony: ad shown");
+			OnClosed?.Invoke(ad);
 			OnRewardGranted?.Invoke(ad.ZoneId, true, "reward", 1);
 		}
 	}

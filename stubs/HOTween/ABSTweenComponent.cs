@@ -35,6 +35,11 @@ namespace Holoville.HOTween
 			killed = true;
 		}
 
+		internal virtual bool IsLinkedTo(object target)
+		{
+			return false;
+		}
+
 		internal bool Advance(float deltaTime)
 		{
 			elapsed += deltaTime;

@@ -72,12 +72,13 @@ namespace Holoville.HOTween
 			return tweener;
 		}
 
-		public static int Kill()
+		/// <summary>Stops the tweens of the target, and the sequences that hold one.</summary>
+		public static int Kill(object target)
 		{
-			int count = Runner.tweens.Count;
-			Runner.tweens.ForEach(tween => tween.Kill());
-			Runner.tweens.Clear();
-			return count;
+			List<ABSTweenComponent> found = Runner.tweens.FindAll(tween => tween.IsLinkedTo(target));
+			found.ForEach(tween => tween.Kill());
+			Runner.tweens.RemoveAll(found.Contains);
+			return found.Count;
 		}
 	}
 

@@ -37,6 +37,11 @@ namespace Holoville.HOTween
 			}
 		}
 
+		internal override bool IsLinkedTo(object target)
+		{
+			return items.Exists(item => item.Value.IsLinkedTo(target));
+		}
+
 		internal override void Render(float t)
 		{
 			foreach (var item in items)

@@ -48,6 +48,11 @@ namespace Holoville.HOTween
 			get { return target is UnityEngine.Object o && o == null; }
 		}
 
+		internal override bool IsLinkedTo(object target)
+		{
+			return this.target == target;
+		}
+
 		// The start values are read when the tween starts (after its delay), and the end values follow from them.
 		internal override void Begin()
 		{

@@ -171,8 +171,11 @@ public class BattleJobsTests : GameTest
 
 		Play("click OnClickOK", "wait 2", "load WaypointScene", "wait 1", "click OnClickWaypoint meter=0", "click OnClickGo", "wait 1");
 		Game.player.CurrentStamina = 4;
+		int from = Log.Count;
 		Play("click OnClickAdvertisement", "wait 1");
 		Assert.Equal(5, Game.player.CurrentStamina);
+		// Only this scene's handlers answer the video, however many scenes came before.
+		Assert.Single(Log.GetRange(from, Log.Count - from), line => line == "HandleRewardBasedVideoClosed event received");
 		Assert.Empty(Errors);
 	}
 

@@ -52,12 +52,31 @@ public class DungeonJobsTests : GameTest
 		WalkTo(DungeonEventType.ET_Booster);
 		Assert.Single(player.BoosterInventory);
 		WalkTo(DungeonEventType.ET_Gold);
-		WalkTo(DungeonEventType.ET_Crystal);
+		// At her last level a love event leaves her last band full.
+		player.CurrentPartner.CurrentAffection = 499;
+		WalkTo(DungeonEventType.ET_Love);
+		Assert.Equal(1f, player.CurrentPartner.AffectionPercent);
 
 		// The first band of the first dungeon is walked.
 		Assert.Equal(100, Game.dungeon.CurrentDistance);
 		Assert.True(ZZSceneState<ZZFSM_DungeonPlayerTurn>().enabled);
 		Assert.Empty(Errors);
+
+		// Boxes take empty slots, never a monster's: monsters stay at most six slots apart.
+		for (int run = 0; run < 20; run++)
+		{
+			Game.dungeon.ProcessWaypoint();
+			int last = 0;
+			for (int i = 1; i <= 100; i++)
+			{
+				DungeonEventType slot = Game.dungeon.EventQueue[i];
+				if (slot == DungeonEventType.ET_Monster || slot == DungeonEventType.ET_MonsterRare || slot == DungeonEventType.ET_MonsterBoss)
+				{
+					Assert.InRange(i - last, 1, 6);
+					last = i;
+				}
+			}
+		}
 	}
 
 	[Fact]

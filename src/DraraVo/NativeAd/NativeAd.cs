@@ -33,23 +33,22 @@ namespace DraraVo.NativeAd
 		}
 		
 		/// <summary>
-		/// The plugin returns a string here, but this wrapper drops it, and the same holds for both
-		/// URL getters below.
+		/// Hands on the string the plugin returns, as do both URL getters below.
 		/// </summary>
-		public void getNativeAdContents()
+		public string getNativeAdContents()
 		{
-			nativeAdPlugin.getNativeAdContents ();
+			return nativeAdPlugin.getNativeAdContents ();
 		}
 
-		public void getNativeAdImpressionURL()
+		public string getNativeAdImpressionURL()
 		{
-			nativeAdPlugin.getNativeAdImpressionURL ();
+			return nativeAdPlugin.getNativeAdImpressionURL ();
 		}
 
 
-		public void getNativeAdClickURL()
+		public string getNativeAdClickURL()
 		{
-			nativeAdPlugin.getNativeAdClickURL ();
+			return nativeAdPlugin.getNativeAdClickURL ();
 		}
 
 
