@@ -702,7 +702,7 @@ public class ZZDP_Dungeon
 			int rareCount = 0;
 			for (int i = 1; i <= 20; i++) {
 				DungeonEventType eventType = EventQueue[start+20*z+i];
-				if(eventType == DungeonEventType.ET_Invalid && 
+				if(eventType != DungeonEventType.ET_Invalid && 
 					eventType == DungeonEventType.ET_Monster)
 				{
 					rareCount++;
@@ -715,7 +715,7 @@ public class ZZDP_Dungeon
 			rareCount = 0;
 			for (int i = 1; i <= 20; i++) {
 				DungeonEventType eventType = EventQueue[start+20*z+i];
-				if(eventType == DungeonEventType.ET_Invalid &&
+				if(eventType != DungeonEventType.ET_Invalid &&
 					eventType == DungeonEventType.ET_Monster)
 				{
 					rareCount++;

@@ -62,10 +62,12 @@ public class DungeonJobsTests : GameTest
 		Assert.True(ZZSceneState<ZZFSM_DungeonPlayerTurn>().enabled);
 		Assert.Empty(Errors);
 
-		// Boxes take empty slots, never a monster's: monsters stay at most six slots apart.
+		// Boxes take empty slots, never a monster's: monsters stay at most six slots apart, and
+		// some of them are rare.
 		for (int run = 0; run < 20; run++)
 		{
 			Game.dungeon.ProcessWaypoint();
+			Assert.Contains(DungeonEventType.ET_MonsterRare, Game.dungeon.EventQueue);
 			int last = 0;
 			for (int i = 1; i <= 100; i++)
 			{
