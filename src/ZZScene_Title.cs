@@ -10,6 +10,7 @@ using GooglePlayGames.BasicApi;
 
 public class ZZScene_Title : solvoLix.Scene.ZZScene {
  
+	private bool isStarting = false;
 
 	// Use this for initialization
 	void Start () {
@@ -173,8 +174,11 @@ public class ZZScene_Title : solvoLix.Scene.ZZScene {
 	
 	public void OnClickStart()
 	{
-		// Each click starts another transition, so repeated clicks run several fades and scene
-		// loads.
+		// Only the first click starts the transition, so repeated clicks run one fade and scene
+		// load.
+		if(isStarting)
+			return;
+		isStarting = true;
 		StartCoroutine(TransitionToGame());
 	}
 	

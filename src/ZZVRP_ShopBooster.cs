@@ -52,8 +52,8 @@ public class ZZVRP_ShopBooster : ZZViewReceiverPanel
 		labels["Label - StockValue"].Text = ((int)_parameter["stock"]).ToString();
 		labels["Label - Desc"].Text = ZZLocalizationManager.Instance.Get(description);
 
-		// The red cost colour is never reset to another colour here, so a panel that was once
-		// unaffordable stays red after canBuy turns true.
+		// Both colours are set each call, so a panel refreshed after becoming affordable returns to
+		// white.
 		if (!canBuy)
 		{
 			labels["Label - CostValue"].Color = Color.red;
@@ -61,6 +61,7 @@ public class ZZVRP_ShopBooster : ZZViewReceiverPanel
 		}
 		else
 		{
+			labels["Label - CostValue"].Color = Color.white;
 			sprites["Sprite - Buy"].SpriteName = ZZLocalizationManager.Instance.Get("UI_Button_Buy_Normal");
 		}
 	}
