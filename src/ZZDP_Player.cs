@@ -739,7 +739,7 @@ public class ZZDP_Player
 		
 		string dropTable;
 		
-		int checker = 0;
+		int filledSlots = 0;
 		
 		if(localDungeon.BoxType == GameDefine.BoxType.BxT_Normal){
 			dropTable = dataContainer.Boxdroptable["NormalBox"] as string;
@@ -764,7 +764,7 @@ public class ZZDP_Player
 		
 		for(int i = 0; i < count; i++){
 			HandBox.Add(ZZDP_Card.CardBoxType.Miss);
-			checker += 1;
+			filledSlots += 1;
 		}
 		
 		tempArray = tableArray[1].Split('=');
@@ -774,7 +774,7 @@ public class ZZDP_Player
 		
 		if(count < int.Parse(tempArray[1])){
 			HandBox.Add(ZZDP_Card.CardBoxType.Crystal);
-			checker += 1;
+			filledSlots += 1;
 		}
 		
 		tempArray = tableArray[2].Split('=');
@@ -783,7 +783,7 @@ public class ZZDP_Player
 		// The remaining slots are filled with reward cards, taking five slots minus the Miss and
 		// Crystal cards already added. A remainder outside 1..4 matches no case and adds nothing,
 		// so HandBox may hold more or fewer than MaxHandBoxSize.
-		switch(MaxHandBoxSize - checker)
+		switch(MaxHandBoxSize - filledSlots)
 		{
 		case 4:
 			HandBox.Add(ZZDP_Card.CardBoxType.Item);
@@ -792,7 +792,7 @@ public class ZZDP_Player
 			count = UnityEngine.Random.Range(0, 3);
 			// This picks one of the three enum values starting at underlying value 3, so the order
 			// of CardBoxType members matters here.
-			HandBox.Add((ZZDP_Card.CardBoxType)(3 + count));
+			HandBox.Add(ZZDP_Card.CardBoxType.Booster + count);
 			break;
 		case 3:
 			HandBox.Add(ZZDP_Card.CardBoxType.Item);
@@ -816,7 +816,7 @@ public class ZZDP_Player
 			break;
 		case 1:
 			count = UnityEngine.Random.Range(0, 3);
-			HandBox.Add((ZZDP_Card.CardBoxType)(3 + count));
+			HandBox.Add(ZZDP_Card.CardBoxType.Booster + count);
 			break;
 		}
 	}
