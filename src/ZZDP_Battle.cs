@@ -204,8 +204,8 @@ public class ZZDP_Battle
     /// </summary>
     public void LoadDebugData()
     {
-        GameObject obj = GameObject.Find("Debug");
-        Debug_Battle battleDebug = obj.GetComponent<Debug_Battle>();
+        GameObject debugObject = GameObject.Find("Debug");
+        Debug_Battle battleDebug = debugObject.GetComponent<Debug_Battle>();
 
         enemy               = new ZZDP_Enemy(battleDebug.enemy);
         isAmbush            = battleDebug.ambush;
@@ -559,27 +559,27 @@ public class ZZDP_Battle
         ZZDP_Dungeon dungeon    = ZZGlobalSingletonData<ZZDP_Game>.Instance.dungeon;
         if (type == MonsterType.MT_Mimic) return null;      // No Booster for Mimics
 
-        string task = string.Empty;
+        string monsterKind = string.Empty;
         switch (Type)
         {
         case MonsterType.MT_Normal:
-            task = "Normal";
+            monsterKind = "Normal";
             break;
         case MonsterType.MT_Rare:
-            task = "Rare";
+            monsterKind = "Rare";
             break;
         case MonsterType.MT_Boss:
-            task = "Boss";
+            monsterKind = "Boss";
             break;
         default:
-            task = "Normal";
+            monsterKind = "Normal";
             break;
         }
 
         // The key is rounded up to a multiple of 500; distance 1 to 500 gives "Normal_500" and 501
         // gives "Normal_1000". Mimic types are turned away earlier, and any type not listed reads
         // the Normal table.
-        string key                      = task + '_' + ((Mathf.Abs(dungeon.CurrentDistance - 1) / 500 + 1) * 500);
+        string key                      = monsterKind + '_' + ((Mathf.Abs(dungeon.CurrentDistance - 1) / 500 + 1) * 500);
 
         ZZDP_CardPacks newCards         = new ZZDP_CardPacks();
         ZZDP_CardPack result            = newCards.ProcessBoosterDropWithString(ZZDataContainer_DNG.Instance.Enemyboosterdroptable[key] as string);
@@ -837,19 +837,19 @@ public class ZZDP_Battle
 
         foreach (string set in enemiesRate)
         {
-            string[] tmp    = set.Split('=');
-            rateTotal       += int.Parse(tmp[1]);
+            string[] pair   = set.Split('=');
+            rateTotal       += int.Parse(pair[1]);
         }
 
         int prob        = UnityEngine.Random.Range(0, rateTotal);
         int current     = 0;
         foreach (string set in enemiesRate)
         {
-            string[] tmp    = set.Split('=');
-            current         += int.Parse(tmp[1]);
+            string[] pair   = set.Split('=');
+            current         += int.Parse(pair[1]);
             if (prob < current)
             {
-                Enemy       = new ZZDP_Enemy(tmp[0]);
+                Enemy       = new ZZDP_Enemy(pair[0]);
                 return;
             }
         }
