@@ -648,15 +648,14 @@ public class ZZDP_Dungeon
 	/// </summary>
 	public void CreateNewDungeonPatchWithDistance(int _distance)
 	{
-		int distance = _distance;
-		int currentPartnerNumber = (distance) / 100 + 1;
+		int bossTableRow = _distance / 100 + 1;
 		int start = EventQueue.Count - 1;
 		
 		// Insert Boss Monster, Fill Dummy Events
 		for (int i = 1; i <= 100; i++) {
 			if (i % 20 == 0 )
 			{
-				string monsterStr = ZZDataContainer_DNG.Instance.Bossmonsters["Item "+currentPartnerNumber] as string;
+				string monsterStr = ZZDataContainer_DNG.Instance.Bossmonsters["Item "+bossTableRow] as string;
 				if (monsterStr != null && !string.Equals(monsterStr, "None"))
 				{
 					EventQueue.Add(DungeonEventType.ET_MonsterBoss);
@@ -666,7 +665,7 @@ public class ZZDP_Dungeon
 					EventQueue.Add(DungeonEventType.ET_Invalid);
 				}
 				
-				currentPartnerNumber++;
+				bossTableRow++;
 			}
 			else
 			{
@@ -681,18 +680,18 @@ public class ZZDP_Dungeon
 		// further so it skips the boss slots; a step of 0 overwrites the same slot.
 		while(monsterPosition <= 100)
 		{
-			int randomEventIndex = Random.Range(0, 6);
-			if( ( randomEventIndex + monsterPosition ) % 20 == 0)
+			int step = Random.Range(0, 6);
+			if( ( step + monsterPosition ) % 20 == 0)
 			{
-				randomEventIndex ++;
+				step ++;
 			}
 			
-			if((randomEventIndex + monsterPosition) > 100 )
+			if((step + monsterPosition) > 100 )
 			{
 				break;
 			}
 			
-			monsterPosition += randomEventIndex;
+			monsterPosition += step;
 			
 			EventQueue[start + monsterPosition] = DungeonEventType.ET_Monster;
 		}
@@ -710,7 +709,7 @@ public class ZZDP_Dungeon
 			}
 			
 			// A roll of 0 matches no counter value, so some 20-slot blocks get no rare monster.
-			int number = Random.Range(0, rareCount+1);
+			int pick = Random.Range(0, rareCount+1);
 			
 			rareCount = 0;
 			for (int i = 1; i <= 20; i++) {
@@ -719,7 +718,7 @@ public class ZZDP_Dungeon
 					eventType == DungeonEventType.ET_Monster)
 				{
 					rareCount++;
-					if(rareCount == number)
+					if(rareCount == pick)
 					{
 						EventQueue[start+20*z+i] = DungeonEventType.ET_MonsterRare;
 					}
@@ -771,7 +770,7 @@ public class ZZDP_Dungeon
 				}
 			}
 			
-			int number = Random.Range(0,emptyCount+1);
+			int pick = Random.Range(0,emptyCount+1);
 			
 			emptyCount = 0;
 			for (int i = 1; i <= patchSize; i++) {
@@ -780,7 +779,7 @@ public class ZZDP_Dungeon
 					(emptyCount+ monsterPosition ) % patchSize!= 0 )
 				{
 					emptyCount++;
-					if(emptyCount == number)
+					if(emptyCount == pick)
 					{
 						
 						DungeonEventType boxType;
@@ -829,7 +828,7 @@ public class ZZDP_Dungeon
 	public void CreateNewChallengeDungeonPatch()
 	{
         int distance = 0;
-        int currentPartnerNumber = distance / 100 + 1;
+        int bossTableRow = distance / 100 + 1;
         int start = EventQueue.Count - 1;
         // Challenge patches are a fixed 40 slots, followed by 40 empty padding slots so look-ahead
         // reads stay in range.
@@ -839,7 +838,7 @@ public class ZZDP_Dungeon
 		for (int i = 1; i <= challengeDungeonLength; i++) {
             if (i % 20 == 0)
             {
-                string monsterStr = ZZDataContainer_DNG.Instance.Bossmonsterschallenge["Item "+currentPartnerNumber] as string;
+                string monsterStr = ZZDataContainer_DNG.Instance.Bossmonsterschallenge["Item "+bossTableRow] as string;
                 if (monsterStr != null && !string.Equals(monsterStr, "None"))
 				{
 					EventQueue.Add(DungeonEventType.ET_MonsterBoss);
@@ -849,7 +848,7 @@ public class ZZDP_Dungeon
                     EventQueue.Add(DungeonEventType.ET_Invalid);
                 }
 
-                currentPartnerNumber++;
+                bossTableRow++;
             }
             else
             {
@@ -862,15 +861,15 @@ public class ZZDP_Dungeon
 		int eventIndex = 0;
 		while(eventIndex <= challengeDungeonLength)
 		{
-			int randomEventIndex = 1;
+			int step = 1;
 			// Steps by one slot, so every empty slot before slot 40 becomes a monster, 30% of them
 			// rare.
-			if( randomEventIndex + eventIndex >= challengeDungeonLength )
+			if( step + eventIndex >= challengeDungeonLength )
 			{
 				break;
 			}
 			
-			eventIndex += randomEventIndex;
+			eventIndex += step;
 			
 			if( EventQueue[start+eventIndex] == DungeonEventType.ET_Invalid )
 			{
