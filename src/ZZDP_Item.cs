@@ -129,9 +129,7 @@ public class ZZDP_Item
 		
 		// Int Range excludes the top, so the result runs from 0 to distance/500+1: distance 1200
 		// gives 0 to 3.
-		int v = UnityEngine.Random.Range( 0, (dungeon.CurrentDistance / 500) + 1 + 1);
-		
-		UpgradeRate = v;
+		UpgradeRate = UnityEngine.Random.Range( 0, (dungeon.CurrentDistance / 500) + 1 + 1);
 		
 		// Capped at 10 however far the dungeon goes.
 		UpgradeRate = Mathf.Min( UpgradeRate, 10 );
