@@ -131,11 +131,11 @@ public class ZZDP_CardPack
         string[] boosterCardSplit   = _cardStr.Split('=');
 
         string[] cardTypeSplit      = boosterCardSplit[0].Split('_');
-        ZZDP_Card.CardBattleType _cardType   = (ZZDP_Card.CardBattleType)System.Enum.Parse(typeof(ZZDP_Card.CardBattleType), cardTypeSplit[1]);
-        int _distance               = int.Parse(cardTypeSplit[0]);
-        int _value                  = int.Parse(cardTypeSplit[2]);
+        ZZDP_Card.CardBattleType cardType    = (ZZDP_Card.CardBattleType)System.Enum.Parse(typeof(ZZDP_Card.CardBattleType), cardTypeSplit[1]);
+        int distance                = int.Parse(cardTypeSplit[0]);
+        int value                   = int.Parse(cardTypeSplit[2]);
 
-        result                      = new ZZDP_Card(_cardType, Type, _distance, _value);
+        result                      = new ZZDP_Card(cardType, Type, distance, value);
 
         return result;
     }
