@@ -100,11 +100,11 @@ public partial class ZZFSM_BattleStart : ZZFSMState
 	{
 		ZZDP_Battle battle = ZZGlobalSingletonData<ZZDP_Game>.Instance.battle;
 		// Each message gets a fresh table rather than reusing one already handed to the views.
-		Hashtable id;
+		Hashtable param;
 
-		id = new Hashtable();
-		id.Add("ResourceName", battle.Enemy.ResourceName);
-		ZZScene.Instance.BroadCastViewMessage("ShowFXRestoreBattle", id);
+		param = new Hashtable();
+		param.Add("ResourceName", battle.Enemy.ResourceName);
+		ZZScene.Instance.BroadCastViewMessage("ShowFXRestoreBattle", param);
 
 		ZZScene.Instance.BroadCastViewMessage("ShowFXEnemyStatus", new Hashtable());
 
@@ -113,23 +113,23 @@ public partial class ZZFSM_BattleStart : ZZFSMState
 		// the view.
 		if (skills.PlayerStunCounter > 0)
 		{
-			id = new Hashtable();
-			id.Add("stunCount", skills.PlayerStunCounter);
-			ZZScene.Instance.BroadCastViewMessage("ShowFXStunPlayer", id);
+			param = new Hashtable();
+			param.Add("stunCount", skills.PlayerStunCounter);
+			ZZScene.Instance.BroadCastViewMessage("ShowFXStunPlayer", param);
 		}
 		
 		if (skills.PartnerStunCounter > 0)
 		{
-			id = new Hashtable();
-			id.Add("stunCount", skills.PartnerStunCounter);
-			ZZScene.Instance.BroadCastViewMessage("ShowFXEnemyDisablePartner", id);
+			param = new Hashtable();
+			param.Add("stunCount", skills.PartnerStunCounter);
+			ZZScene.Instance.BroadCastViewMessage("ShowFXEnemyDisablePartner", param);
 		}
 		
 		if (skills.EnemyStunCounter > 0)
 		{
-			id = new Hashtable();
-			id.Add("stunCount", skills.EnemyStunCounter);
-			ZZScene.Instance.BroadCastViewMessage("ShowFXStunEnemy", id);
+			param = new Hashtable();
+			param.Add("stunCount", skills.EnemyStunCounter);
+			ZZScene.Instance.BroadCastViewMessage("ShowFXStunEnemy", param);
 		}
 
 		if (battle.Type == GameDefine.MonsterType.MT_Boss)
@@ -169,10 +169,10 @@ public partial class ZZFSM_BattleStart : ZZFSMState
 		battle.IsInBattle = true;
 		ZZScene.Instance.BroadCastViewMessage("ShowStatusMessage", "Idle");
 
-		Hashtable id = new Hashtable();
-		id.Add("handCount", ZZGlobalSingletonData<ZZDP_Game>.Instance.player.Hand.Count);
-		id.Add("deckCount", ZZGlobalSingletonData<ZZDP_Game>.Instance.player.CurrentDeckSize);
-		ZZScene.Instance.BroadCastViewMessage("RefreshHandCountLabels", id);
+		Hashtable param = new Hashtable();
+		param.Add("handCount", ZZGlobalSingletonData<ZZDP_Game>.Instance.player.Hand.Count);
+		param.Add("deckCount", ZZGlobalSingletonData<ZZDP_Game>.Instance.player.CurrentDeckSize);
+		ZZScene.Instance.BroadCastViewMessage("RefreshHandCountLabels", param);
 
 		// obtain partner
 		battle.DropPartner = battle.ProcessPartnerObtain();
@@ -201,12 +201,12 @@ public partial class ZZFSM_BattleStart : ZZFSMState
 	
 	private IEnumerator ShowFXNormalEncount()
 	{	
-		Hashtable id = new Hashtable();
-		id.Add("name", "Encounter");
-		id.Add("delay", 0.0f);
-		id.Add("titleTime", 1.2f);
-		id.Add("moveTime", 0.24f);
-		ZZScene.Instance.BroadCastViewMessage("ShowFXTitle", id);
+		Hashtable param = new Hashtable();
+		param.Add("name", "Encounter");
+		param.Add("delay", 0.0f);
+		param.Add("titleTime", 1.2f);
+		param.Add("moveTime", 0.24f);
+		ZZScene.Instance.BroadCastViewMessage("ShowFXTitle", param);
 		ZZScene.Instance.BroadCastViewMessage("ShowFXEnemyStatus", new Hashtable());
 
 		yield return new WaitForSeconds(0.03f);
@@ -216,9 +216,9 @@ public partial class ZZFSM_BattleStart : ZZFSMState
 		
 		yield return new WaitForSeconds(0.27f);
 
-		id = new Hashtable();
-		id.Add("ResourceName", ZZGlobalSingletonData<ZZDP_Game>.Instance.battle.Enemy.ResourceName);
-		ZZScene.Instance.BroadCastViewMessage("ShowFXNormalEncount_Enemy", id);
+		param = new Hashtable();
+		param.Add("ResourceName", ZZGlobalSingletonData<ZZDP_Game>.Instance.battle.Enemy.ResourceName);
+		ZZScene.Instance.BroadCastViewMessage("ShowFXNormalEncount_Enemy", param);
 		ZZSoundManager.Instance.PlayEffect("SE_BT_EnemyFadeIn");
 	}
 
@@ -229,7 +229,7 @@ public partial class ZZFSM_BattleStart : ZZFSMState
 	
 	private IEnumerator ShowFXSurpriseEncount()
 	{
-		Hashtable id = new Hashtable();
+		Hashtable param = new Hashtable();
 
 		ZZScene.Instance.BroadCastViewMessage("ShowFXRedFlash", new Hashtable());
 		ZZScene.Instance.BroadCastViewMessage("ShowFXIconSurprise", new Hashtable());
@@ -241,32 +241,32 @@ public partial class ZZFSM_BattleStart : ZZFSMState
 
 		yield return new WaitForSeconds(0.87f);
 		
-		id = new Hashtable();
-		id.Add("name", "Ambush");
-		id.Add("delay", 0.0f);
-		id.Add("titleTime", 0.6f);
-		id.Add("moveTime", 0.15f);
-		ZZScene.Instance.BroadCastViewMessage("ShowFXTitle", id);
+		param = new Hashtable();
+		param.Add("name", "Ambush");
+		param.Add("delay", 0.0f);
+		param.Add("titleTime", 0.6f);
+		param.Add("moveTime", 0.15f);
+		ZZScene.Instance.BroadCastViewMessage("ShowFXTitle", param);
 		ZZScene.Instance.BroadCastViewMessage("ShowFXEnemyStatus", new Hashtable());
 
-		id = new Hashtable();
-		id.Add("ResourceName", ZZGlobalSingletonData<ZZDP_Game>.Instance.battle.Enemy.ResourceName);
-		ZZScene.Instance.BroadCastViewMessage("ShowFXSurpriseEncount_Enemy", id);
+		param = new Hashtable();
+		param.Add("ResourceName", ZZGlobalSingletonData<ZZDP_Game>.Instance.battle.Enemy.ResourceName);
+		ZZScene.Instance.BroadCastViewMessage("ShowFXSurpriseEncount_Enemy", param);
 		ZZSoundManager.Instance.PlayEffect("SE_BT_EnemyFadeIn");
 	}
 	
 	private IEnumerator ShowFXBossEncount()
 	{	
-		Hashtable id;
+		Hashtable param;
 
-		id = new Hashtable();
-		id.Add("name", "BossEncounter");
-		id.Add("delay", 0.0f);
-		id.Add("titleTime", 0.99f);
-		id.Add("moveTime", 0.24f);
+		param = new Hashtable();
+		param.Add("name", "BossEncounter");
+		param.Add("delay", 0.0f);
+		param.Add("titleTime", 0.99f);
+		param.Add("moveTime", 0.24f);
 		// The boss background is shown before the title so the title plays over it.
 		ShowFXBossBackground();
-		ZZScene.Instance.BroadCastViewMessage("ShowFXTitle", id);
+		ZZScene.Instance.BroadCastViewMessage("ShowFXTitle", param);
 		ZZScene.Instance.BroadCastViewMessage("ShowFXEnemyStatus", new Hashtable());
 
 		yield return new WaitForSeconds(0.03f);
@@ -276,11 +276,11 @@ public partial class ZZFSM_BattleStart : ZZFSMState
 		
 		yield return new WaitForSeconds(0.27f);
 		
-		id = new Hashtable();
-		id.Add("ResourceName", ZZGlobalSingletonData<ZZDP_Game>.Instance.battle.Enemy.ResourceName);
+		param = new Hashtable();
+		param.Add("ResourceName", ZZGlobalSingletonData<ZZDP_Game>.Instance.battle.Enemy.ResourceName);
 		// Bosses reuse the normal enemy entrance; only the title, its timing and the background
 		// differ.
-		ZZScene.Instance.BroadCastViewMessage("ShowFXNormalEncount_Enemy", id);
+		ZZScene.Instance.BroadCastViewMessage("ShowFXNormalEncount_Enemy", param);
 		ZZSoundManager.Instance.PlayEffect("SE_BT_EnemyFadeIn");
 	}
 }
