@@ -238,12 +238,12 @@ public class ZZFSM_BattleEnd : ZZFSMState {
 	/// </summary>
 	private void ProcessDungeonExit()
 	{
-		ZZDP_Game _scriptableObject = ZZGlobalSingletonData<ZZDP_Game>.Instance;
+		ZZDP_Game _game = ZZGlobalSingletonData<ZZDP_Game>.Instance;
 
-		_scriptableObject.battle.ProcessBattleCleanup ();
-		_scriptableObject.dungeon.ProcessDungeonExit ();
+		_game.battle.ProcessBattleCleanup ();
+		_game.dungeon.ProcessDungeonExit ();
 
-		_scriptableObject.SaveGameData ();
+		_game.SaveGameData ();
 
 		TransitionToCampScene ();
 	}
