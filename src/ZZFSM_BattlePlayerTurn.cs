@@ -196,15 +196,15 @@ public class ZZFSM_BattlePlayerTurn : ZZFSMState
         // Builds a fresh skill object from its name. Its Name decides the branch in
         // OnClickSkillUsePopUpOK: any name whose first '_' part is not "AS" is treated as a
         // partner skill.
-        ZZDP_Skill tempSkill = new ZZDP_Skill(gPartner.LoveSkill);
-        targetSkill = tempSkill;
+        ZZDP_Skill loveSkill = new ZZDP_Skill(gPartner.LoveSkill);
+        targetSkill = loveSkill;
         
-        if (tempSkill == null || gSkills.IsSkillAvailable(tempSkill) == false)
+        if (loveSkill == null || gSkills.IsSkillAvailable(loveSkill) == false)
         {
             return;
         }
         
-        Hashtable param = new Hashtable() {{ "skill", tempSkill }, { "isYesNo", true }};
+        Hashtable param = new Hashtable() {{ "skill", loveSkill }, { "isYesNo", true }};
         ZZScene.Instance.BroadCastViewMessage("ShowSkillUsePopUp", param);
     }
     
@@ -219,8 +219,8 @@ public class ZZFSM_BattlePlayerTurn : ZZFSMState
         ZZDP_Skills gSkills = ZZGlobalSingletonData<ZZDP_Game>.Instance.skills;
         // The prefix before the first '_' picks the skill kind: "AS" means player active skill,
         // anything else means partner love skill.
-        string[] skillString = targetSkill.Name.Split('_');
-        if (string.Equals(skillString[0], "AS") == true)
+        string[] skillNameParts = targetSkill.Name.Split('_');
+        if (string.Equals(skillNameParts[0], "AS") == true)
         {
             gSkills.ExecuteActiveSkillAtIndex(activeSkillIndex);
             // Resets the cooldown, so the skill cannot be used again until AdjustCoolTime refills
@@ -250,7 +250,7 @@ public class ZZFSM_BattlePlayerTurn : ZZFSMState
             ZZScene.Instance.BroadCastViewMessage("RefreshPlayerStatus", param2);
         }
         
-        if (string.Equals(skillString[0], "AS") == true)
+        if (string.Equals(skillNameParts[0], "AS") == true)
         {
             // The 0.55 s delay lets the pop-up close before the activation effect starts.
             StartCoroutine(ProcessPlayerActiveSkillWithDelay(0.55f));
@@ -346,12 +346,12 @@ public class ZZFSM_BattlePlayerTurn : ZZFSMState
         if (gBattle.CurrentTurn == BattleTurn.BT_Skill) return 0.0f;
         
         ZZDP_Skills gSkills = ZZGlobalSingletonData<ZZDP_Game>.Instance.skills;
-        ZZDP_Skill gTempSkill = gSkills.SearchPassiveSkill("psHeal:");
-        if (gTempSkill != null) 
+        ZZDP_Skill gHealSkill = gSkills.SearchPassiveSkill("psHeal:");
+        if (gHealSkill != null) 
         {
             ZZDP_Dungeon gDungeon = ZZGlobalSingletonData<ZZDP_Game>.Instance.dungeon;
             // Arg1 must be an integer string; int.Parse throws on anything else.
-            gDungeon.ProcessPlayerHealWithAmount(int.Parse(gTempSkill.Arg1));
+            gDungeon.ProcessPlayerHealWithAmount(int.Parse(gHealSkill.Arg1));
             
             Hashtable param = new Hashtable();
             ZZDP_Player gPlayer = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
