@@ -201,11 +201,11 @@ public class ZZFSM_DungeonWalk : ZZFSMState {
         
         ZZSoundManager.Instance.PlayEffect("SE_BT_Heal", false, false, 1f);
 
-        ZZDP_Player p = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
+        ZZDP_Player player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
         
         msg = new Hashtable();
-        msg.Add("maxHp", p.MaxHP);
-        msg.Add("currentHp", p.CurrentHP);
+        msg.Add("maxHp", player.MaxHP);
+        msg.Add("currentHp", player.CurrentHP);
         ZZScene.Instance.BroadCastViewMessage("ShowFXNormalPlayerHeal", msg);
         
         ZZScene.Instance.SendMessage("SetState", "ZZFSM_DungeonPlayerTurn");
@@ -226,11 +226,11 @@ public class ZZFSM_DungeonWalk : ZZFSMState {
         ZZSoundManager.Instance.PlayEffect("SE_BT_Heal", false, false, 1f);
         
         
-        ZZDP_Player p = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
+        ZZDP_Player player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
         
         msg = new Hashtable();
-        msg.Add("maxHp", p.MaxHP);
-        msg.Add("currentHp", p.CurrentHP);
+        msg.Add("maxHp", player.MaxHP);
+        msg.Add("currentHp", player.CurrentHP);
         ZZScene.Instance.BroadCastViewMessage("ShowFXNormalPlayerHeal", msg);
         
         ZZScene.Instance.SendMessage("SetState", "ZZFSM_DungeonPlayerTurn");
@@ -259,13 +259,13 @@ public class ZZFSM_DungeonWalk : ZZFSMState {
         ZZDP_Dungeon dng = ZZGlobalSingletonData<ZZDP_Game>.Instance.dungeon;
         dng.ProcessEventExp();
         
-        ZZDP_Player p = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
+        ZZDP_Player player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
         
         // At level 20 or above, experience never opens the level-up panel.
-        if (p.Level >= 20) {
+        if (player.Level >= 20) {
             ZZScene.Instance.SendMessage("SetState", "ZZFSM_DungeonPlayerTurn");
         }
-        else if (p.CurrentExp == p.NextExp) {
+        else if (player.CurrentExp == player.NextExp) {
             ZZGlobalSingletonData<ZZDP_Game>.Instance.dungeon.ProcessPlayerLevelUp();
             ZZGlobalSingletonData<ZZDP_Game>.Instance.skills.ProcessLevelUpSelectPool();
             Hashtable msg = new Hashtable();
@@ -278,9 +278,9 @@ public class ZZFSM_DungeonWalk : ZZFSMState {
             // A short wait lets the panel show before the tutorial script is started on top of it.
             yield return new WaitForSeconds(0.1f);
             
-            p = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
+            player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
             
-            if (p.CheckForGameFlag("TutorialBattleLevelUp") == true) {
+            if (player.CheckForGameFlag("TutorialBattleLevelUp") == true) {
                 msg = new Hashtable();
                 msg.Add("script", "TutorialBattleLevelUp_1");
                 ZZScene.Instance.BroadCastViewMessage("ProcessNewScript", msg);
