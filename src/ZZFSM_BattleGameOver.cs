@@ -203,7 +203,6 @@ public class ZZFSM_BattleGameOver : ZZFSMState
         IgaworksUnityPluginAOS.Adbrix.retention("continueAds");
 
         System.Collections.Hashtable hashTable = new System.Collections.Hashtable();
-        hashTable = new System.Collections.Hashtable();
         hashTable.Add("msg", System.String.Format(ZZLocalizationManager.Instance.Get("Reward_Continue_text")));
         hashTable.Add("isYesNo", false);
         // Same name-based dispatch: the OK button calls OnClickPopUpOKAdvertisementContinue by
