@@ -229,7 +229,7 @@ public class ZZScene_DungeonResult : ZZScene
 			}
 
 			// Achievements Max Affection Count
-			int maxAffectionCount = ZZGlobalSingletonData<ZZDP_Game>.Instance.player.GetMaxAffectionCount();
+			ZZGlobalSingletonData<ZZDP_Game>.Instance.player.GetMaxAffectionCount();
 			ZZGlobalSingletonData<ZZDP_Game>.Instance.achievements.CheckAchievements();
 		}
 	}

@@ -82,8 +82,7 @@ public class ZZScene_Gacha : ZZScene
 		BroadCastViewMessage("UpdateCashGold", _parameter);
 
 		// Process Tutorial
-		ZZDP_Player _player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
-		if (_player.CheckForGameFlag("TutorialGacha"))
+		if (player.CheckForGameFlag("TutorialGacha"))
 		{
 			Hashtable param = new Hashtable();
 			param.Add("script", "TutorialGacha_1");

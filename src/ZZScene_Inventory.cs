@@ -41,12 +41,10 @@ public class ZZScene_Inventory : ZZScene
 		cashGoldTable.Add("cash", player.Crystal);
 		BroadCastViewMessage("UpdateCashGold", cashGoldTable);
 
-		ZZDP_Player playerData = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
-
 		// The item-menu tutorial starts only in plain inventory mode and only while its game flag
 		// is set.
 		if (ZZGlobalSingletonData<ZZDP_Game>.Instance.InvMode == InventoryMode.INVENTORY_MODE &&
-		    playerData.CheckForGameFlag("TutorialItemMenu"))
+		    player.CheckForGameFlag("TutorialItemMenu"))
 		{
 			Hashtable tutorialTable = new Hashtable();
 			tutorialTable.Add("script", "TutorialItemMenu_1");

@@ -21,8 +21,7 @@ public class ZZScene_PartnerGet : ZZScene
         ZZGlobalSingletonData<ZZDP_Game>.Instance.HasBackButton = false;
 
         //BroadcastMessage
-        Hashtable num = new Hashtable();
-        BroadCastViewMessage("ShowPartnerGet", num);
+        BroadCastViewMessage("ShowPartnerGet", new Hashtable());
 
         Hashtable comData = new Hashtable();
         comData.Add("id", partner.IDNumber);

@@ -57,10 +57,9 @@ public class ZZScene_PartnerList : ZZScene
             BroadCastViewMessage("CreatePartnerTable", msg);
         }
 
-        ZZDP_Player dpPlayer = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
         // The partner menu tutorial starts each time this flag check returns true;
         // OnClickTutorialOK steps it forward.
-        if (dpPlayer.CheckForGameFlag("TutorialPartnerMenu") == true)
+        if (player.CheckForGameFlag("TutorialPartnerMenu") == true)
         {
             Hashtable localUserData = new Hashtable();
             localUserData.Add("script", "TutorialPartnerMenu_1");

@@ -52,10 +52,8 @@ public class ZZScene_PlayerStatus : ZZScene
 		param.Add("selectIndex", dpPlayer.GetCurrentJobIndex());
 		BroadCastViewMessage ("ShowSelectJobTable", param);
 		
-		ZZDP_Player player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
-		
 		// Starts the character-menu tutorial script only while that game flag is set.
-		if (player.CheckForGameFlag("TutorialCharacterMenu")) {
+		if (dpPlayer.CheckForGameFlag("TutorialCharacterMenu")) {
 			Hashtable h = new Hashtable();
 			h.Add("script", "TutorialCharacterMenu_1");
 			

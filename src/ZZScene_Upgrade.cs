@@ -39,10 +39,8 @@ public class ZZScene_Upgrade : ZZScene {
         hash.Add("cash", player.Crystal);
         BroadCastViewMessage("UpdateCashGold", hash);
 		
-		ZZDP_Player zug_player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
-		
 		//튜토리얼 굴림
-		if(zug_player.CheckForGameFlag("TutorialCardMenu")){
+		if(player.CheckForGameFlag("TutorialCardMenu")){
 		   
 		   Hashtable script_para = new Hashtable();
 		   script_para.Add("script", "TutorialCardMenu_1");

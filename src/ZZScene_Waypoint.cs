@@ -36,10 +36,8 @@ public class ZZScene_Waypoint : ZZScene {
         BroadCastViewMessage("ShowWaypoint", new Hashtable());
 	    ZZSoundManager.Instance.PlayEffect("SE_UI_WaypointAppear");
         
-        ZZDP_Player zug_player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
-        
         //튜토리얼 굴림
-		if(zug_player.CheckForGameFlag("TutorialDungeonWaypoint")){
+		if(player.CheckForGameFlag("TutorialDungeonWaypoint")){
 
 		   Hashtable script_para = new Hashtable();
 		   script_para.Add("script", "TutorialDungeonWaypoint_1");
