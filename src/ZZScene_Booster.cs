@@ -11,7 +11,7 @@ public class ZZScene_Booster : ZZScene
 {
 	void Start()
 	{
-		ZZDP_Player player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player as ZZDP_Player;
+		ZZDP_Player player = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
 
 		ZZGlobalSingletonData<ZZDP_Game>.Instance.HasBackButton = true;
 

@@ -27,15 +27,15 @@ public class ZZScene_PlayerStatus : ZZScene
 		// skill scene shows the same job again.
 		ZZDP_Job selected_job = null;
 		if (dpCamp.TargetJob == null){
-			selected_job = (ZZDP_Job)dpPlayer.CurrentJob;
+			selected_job = dpPlayer.CurrentJob;
 		}else {
-			selected_job = (ZZDP_Job)dpCamp.TargetJob;
+			selected_job = dpCamp.TargetJob;
 		}
 
 		ZZGlobalSingletonData<ZZDP_Game>.Instance.HasBackButton = true;
 
 		// Written back so scenes opened from here read the job on display.
-		dpCamp.TargetJob = (ZZDP_Job) (selected_job);
+		dpCamp.TargetJob = selected_job;
 		selectedJob = dpPlayer.JobPool.FindIndex(job => job.Name == selected_job.Name);
 		
 		Hashtable job_info_view_param = GetJobInfoViewParameter(selected_job);

@@ -271,7 +271,7 @@ public class ZZScene_Upgrade : ZZScene {
 		
 		// If the previous scene is this one, go to CampScene instead so Back does not reload the
 		// same screen.
-		string backSceneName = ZZGlobalSingletonData<ZZDP_Game>.Instance.PrevSceneName as string;
+		string backSceneName = ZZGlobalSingletonData<ZZDP_Game>.Instance.PrevSceneName;
 		if(backSceneName.Equals(Application.loadedLevelName)){
 			backSceneName = "CampScene";
 		}
