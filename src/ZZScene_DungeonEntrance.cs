@@ -12,10 +12,10 @@ using solvoLix.Manager;
 public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
 {
     /// <summary>
-    /// hasBoosters holds only packs with a count above zero, in the same order as the booster view
+    /// ownedBoosters holds only packs with a count above zero, in the same order as the booster view
     /// list. Card-select indexes refer to this list.
     /// </summary>
-    private List<ZZDP_CardPack> hasBoosters = new List<ZZDP_CardPack>();
+    private List<ZZDP_CardPack> ownedBoosters = new List<ZZDP_CardPack>();
     /// <summary>
     /// Packs chosen for the run; one unit of each pack's count is held while it stays selected, and
     /// a pack appears here at most once.
@@ -45,7 +45,7 @@ public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
         
         foreach(ZZDP_CardPack pack in player.BoosterInventory)
         {
-            // Empty packs are left out, so the view list and hasBoosters stay in step.
+            // Empty packs are left out, so the view list and ownedBoosters stay in step.
             if(pack.Count <= 0)
                 continue;
             
@@ -61,7 +61,7 @@ public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
             itemParam.Add("isSelected", false);
             viewList.Add(itemParam);
             
-            hasBoosters.Add(pack);
+            ownedBoosters.Add(pack);
         }
         
         BroadCastViewMessage("UpdateDungeonEntrance", param);
@@ -89,7 +89,7 @@ public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
     
     /// <summary>
     /// Gives back the count held by each selected pack before leaving the scene. A pack that was
-    /// removed from hasBoosters when its count reached zero is added back. The selection list
+    /// removed from ownedBoosters when its count reached zero is added back. The selection list
     /// itself is not cleared.
     /// </summary>
     public void RestoreSelectedCards()
@@ -97,7 +97,7 @@ public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
         foreach(ZZDP_CardPack selectedCard in selectedBooster)
         {
             // The lookup compares references, so only the same pack object counts as a match.
-            ZZDP_CardPack refCard = hasBoosters.Find(delegate(ZZDP_CardPack item)
+            ZZDP_CardPack refCard = ownedBoosters.Find(delegate(ZZDP_CardPack item)
             {
                 return item == selectedCard;
             });
@@ -109,14 +109,14 @@ public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
             else
             {
                 selectedCard.Count++;
-                hasBoosters.Add(selectedCard);
+                ownedBoosters.Add(selectedCard);
             }
         }
     }
     
     public void OnClickCardSelect(int _index)
     {
-        ZZDP_CardPack pack = hasBoosters[_index];
+        ZZDP_CardPack pack = ownedBoosters[_index];
         if(pack.Count <= 0)
             return;
 
@@ -131,12 +131,12 @@ public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
         {
             //Program returns oldest card
             ZZDP_CardPack removeCard = selectedBooster[0];
-            // Removing the oldest pick can add it to the end of hasBoosters, but that does not
+            // Removing the oldest pick can add it to the end of ownedBoosters, but that does not
             // shift _index.
             selectedBooster.RemoveAt(0);
             
             //Find same card from boosters
-            ZZDP_CardPack refCard = hasBoosters.Find(delegate(ZZDP_CardPack item)
+            ZZDP_CardPack refCard = ownedBoosters.Find(delegate(ZZDP_CardPack item)
             {
                 return item == removeCard;
             });
@@ -148,18 +148,18 @@ public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
             else
             {
                 removeCard.Count++;
-                hasBoosters.Add(removeCard);
+                ownedBoosters.Add(removeCard);
             }
         }
         
         selectedBooster.Add(pack);
-        hasBoosters[_index].Count--;
+        ownedBoosters[_index].Count--;
         
-        if(hasBoosters[_index].Count <= 0)
+        if(ownedBoosters[_index].Count <= 0)
         {
             // A pack whose count reaches zero is removed, which shifts the indexes of later packs;
             // the view list is rebuilt below to match.
-            hasBoosters.RemoveAt(_index);
+            ownedBoosters.RemoveAt(_index);
         }
         
         //UI Updating
@@ -167,7 +167,7 @@ public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
         
         List<Hashtable> viewList = new List<Hashtable>();
         param.Add("boosterViewList", viewList);
-        foreach(ZZDP_CardPack updatedCard in hasBoosters)
+        foreach(ZZDP_CardPack updatedCard in ownedBoosters)
         {
             Hashtable itemParam = new Hashtable();
             itemParam.Add("count", updatedCard.Count);
@@ -189,10 +189,10 @@ public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
     
     public void OnClickCardRemove(int _index)
     {
-        // _index refers to the selected list, not to hasBoosters.
+        // _index refers to the selected list, not to ownedBoosters.
         ZZDP_CardPack removeCard = selectedBooster[_index];
         selectedBooster.RemoveAt(_index);
-        ZZDP_CardPack refCard = hasBoosters.Find(delegate(ZZDP_CardPack item)
+        ZZDP_CardPack refCard = ownedBoosters.Find(delegate(ZZDP_CardPack item)
         {
             return item == removeCard;
         });
@@ -204,7 +204,7 @@ public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
         else
         {
             removeCard.Count++;
-            hasBoosters.Add(removeCard);
+            ownedBoosters.Add(removeCard);
         }
         
         //UI Updating
@@ -212,7 +212,7 @@ public class ZZScene_DungeonEntrance : solvoLix.Scene.ZZScene
         
         List<Hashtable> viewList = new List<Hashtable>();
         param.Add("boosterViewList", viewList);
-        foreach(ZZDP_CardPack updatedCard in hasBoosters)
+        foreach(ZZDP_CardPack updatedCard in ownedBoosters)
         {
             Hashtable itemParam = new Hashtable();
             itemParam.Add("count", updatedCard.Count);

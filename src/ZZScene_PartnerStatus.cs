@@ -10,7 +10,7 @@ using solvoLix.Manager;
 /// </summary>
 public class ZZScene_PartnerStatus : ZZScene 
 {
-    private AffectionState currentState;
+    private AffectionState targetState;
     private ZZDP_Partner viewPartner;
     void Start()
     {
@@ -36,7 +36,7 @@ public class ZZScene_PartnerStatus : ZZScene
             viewPartner = camp.TargetPartner;
         }
 
-        currentState = viewPartner.CurrentState;
+        targetState = viewPartner.CurrentState;
 
         Hashtable localUserData = new Hashtable();
         localUserData.Add("resource", viewPartner.ResourceName);
@@ -50,10 +50,10 @@ public class ZZScene_PartnerStatus : ZZScene
         localUserData.Add("hp", viewPartner.HP);
         localUserData.Add("atkRate", viewPartner.AttackRate);
         localUserData.Add("rarity", viewPartner.Rarity);
-        localUserData.Add("state", currentState);
+        localUserData.Add("state", targetState);
         // At first the preview state equals the real state; the Normal, Like and Love buttons
         // change only targetState.
-        localUserData.Add("targetState", currentState);
+        localUserData.Add("targetState", targetState);
         localUserData.Add("facePos", viewPartner.FacePosition);
         localUserData.Add("isSelect", viewPartner.IDNumber == player.CurrentPartner.IDNumber);
 
@@ -114,7 +114,7 @@ public class ZZScene_PartnerStatus : ZZScene
     {
         ZZSoundManager.Instance.PlayEffect("SE_UI_ItemSelect");
 
-        currentState = AffectionState.AS_Normal;
+        targetState = AffectionState.AS_Normal;
         UpdatePartnerAffection();
     }
 
@@ -122,7 +122,7 @@ public class ZZScene_PartnerStatus : ZZScene
     {
         ZZSoundManager.Instance.PlayEffect("SE_UI_ItemSelect");
 
-        currentState = AffectionState.AS_Love;
+        targetState = AffectionState.AS_Love;
         UpdatePartnerAffection();
     }
 
@@ -130,7 +130,7 @@ public class ZZScene_PartnerStatus : ZZScene
     {
         ZZSoundManager.Instance.PlayEffect("SE_UI_ItemSelect");
 
-        currentState = AffectionState.AS_Like;
+        targetState = AffectionState.AS_Like;
         UpdatePartnerAffection();
     }
 
@@ -145,7 +145,7 @@ public class ZZScene_PartnerStatus : ZZScene
         localUserData.Add("resource", partner.ResourceName);
         localUserData.Add("facePos", partner.FacePosition);
         localUserData.Add("state", partner.CurrentState);
-        localUserData.Add("targetState", currentState);
+        localUserData.Add("targetState", targetState);
         BroadCastViewMessage("UpdatePartnerAffection", localUserData);
     }
 

@@ -15,7 +15,7 @@ public class ZZScene_PlayerStatus : ZZScene
 	/// Index into dpPlayer.JobPool of the job on display (set in Start, then by each tap), used by
 	/// confirm and unlock.
 	/// </summary>
-	private int selectedJob = 0;
+	private int selectedJobIndex = 0;
 
 	public ZZScene_PlayerStatus(){}
 
@@ -36,7 +36,7 @@ public class ZZScene_PlayerStatus : ZZScene
 
 		// Written back so scenes opened from here read the job on display.
 		dpCamp.TargetJob = selected_job;
-		selectedJob = dpPlayer.JobPool.FindIndex(job => job.Name == selected_job.Name);
+		selectedJobIndex = dpPlayer.JobPool.FindIndex(job => job.Name == selected_job.Name);
 		
 		Hashtable job_info_view_param = GetJobInfoViewParameter(selected_job);
 		List<Hashtable> job_view_list = GetJobTableViewParameter (selected_job);
@@ -123,10 +123,10 @@ public class ZZScene_PlayerStatus : ZZScene
 	/// </summary>
 	public void OnClickJobSelect(int _index){
 		ZZDP_Player dpPlayer = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
-		selectedJob = _index;
+		selectedJobIndex = _index;
 		
-		BroadCastViewMessage("UpdateJobInfo", GetJobInfoViewParameter(dpPlayer.JobPool[selectedJob]));
-		ZZGlobalSingletonData<ZZDP_Game>.Instance.camp.TargetJob = dpPlayer.JobPool[selectedJob];
+		BroadCastViewMessage("UpdateJobInfo", GetJobInfoViewParameter(dpPlayer.JobPool[selectedJobIndex]));
+		ZZGlobalSingletonData<ZZDP_Game>.Instance.camp.TargetJob = dpPlayer.JobPool[selectedJobIndex];
 		
 		ZZSoundManager.Instance.PlayEffect("SE_UI_ItemSelect", false, false, 1f);
 	}
@@ -150,7 +150,7 @@ public class ZZScene_PlayerStatus : ZZScene
 		ZZDP_Player dpPlayer = ZZGlobalSingletonData<ZZDP_Game>.Instance.player;
 
 		// The job is set before saving, so the saved data holds the new choice.
-		dpPlayer.SetCurrentJobByIndex(selectedJob);
+		dpPlayer.SetCurrentJobByIndex(selectedJobIndex);
 
 		ZZSoundManager.Instance.PlayEffect("SE_UI_Confirm", false, false, 1f);
 
@@ -159,7 +159,7 @@ public class ZZScene_PlayerStatus : ZZScene
 		BroadCastViewMessage("DisableJobSelect", new Hashtable());
 
 		Hashtable param = new Hashtable();
-		param.Add("selectIndex", selectedJob);
+		param.Add("selectIndex", selectedJobIndex);
 		BroadCastViewMessage ("ShowSelectJobTable", param);
 	}
 	
@@ -202,16 +202,16 @@ public class ZZScene_PlayerStatus : ZZScene
 			// The job is marked unlocked before saving and refreshing, so the view and the save
 			// both see it.
 			dpPlayer.Crystal -= 50;
-			dpPlayer.JobPool[selectedJob].IsAvailable = true;
-			IgaworksUnityAOS.IgaworksUnityPluginAOS.Adbrix.retention("jobUnlock", dpPlayer.JobPool[selectedJob].Name);
+			dpPlayer.JobPool[selectedJobIndex].IsAvailable = true;
+			IgaworksUnityAOS.IgaworksUnityPluginAOS.Adbrix.retention("jobUnlock", dpPlayer.JobPool[selectedJobIndex].Name);
 			ZZGlobalSingletonData<ZZDP_Game>.Instance.SaveGameData();
 			
-			BroadCastViewMessage("UpdateJobInfo", GetJobInfoViewParameter(dpPlayer.JobPool[selectedJob]));
-			ZZGlobalSingletonData<ZZDP_Game>.Instance.camp.TargetJob = dpPlayer.JobPool[selectedJob];
+			BroadCastViewMessage("UpdateJobInfo", GetJobInfoViewParameter(dpPlayer.JobPool[selectedJobIndex]));
+			ZZGlobalSingletonData<ZZDP_Game>.Instance.camp.TargetJob = dpPlayer.JobPool[selectedJobIndex];
 			BroadCastViewMessage("DisableButtonUnlock", new Hashtable());
 
 			Hashtable param = new Hashtable();
-			param.Add ("selectIndex", selectedJob);
+			param.Add ("selectIndex", selectedJobIndex);
 			BroadCastViewMessage("ShowSelectJobUnlock", param);
 		}
 	}
