@@ -22,8 +22,8 @@ public class ZZScene_Booster : ZZScene
         foreach (string cardKey in xmlCardpacks.Keys)
         {
 			// Keys whose first underscore-separated part is "M" are left out of the booster list.
-			string[] container = cardKey.Split('_');
-			if(container[0] == "M")
+			string[] keyParts = cardKey.Split('_');
+			if(keyParts[0] == "M")
 				continue;
             cardPack = new ZZDP_CardPack(cardKey);
             cardPack.Count = 0;
@@ -65,10 +65,10 @@ public class ZZScene_Booster : ZZScene
 
 				foreach (ZZDP_CardPack card in cardpacks)
 				{
-	                Hashtable counter = new Hashtable();
-	                counter.Add("count", card.Count);
-	                counter.Add("card", card.CardBooster.GetCardHashtable());
-	                boosterViewList.Add(counter);
+	                Hashtable boosterView = new Hashtable();
+	                boosterView.Add("count", card.Count);
+	                boosterView.Add("card", card.CardBooster.GetCardHashtable());
+	                boosterViewList.Add(boosterView);
 				}
 				BroadCastViewMessage("CreateBoosterList", param);
 			}

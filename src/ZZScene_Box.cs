@@ -93,8 +93,8 @@ public class ZZScene_Box : ZZScene
         ZZDP_Dungeon dungeon = ZZGlobalSingletonData<ZZDP_Game>.Instance.dungeon;
         Hashtable newData = new Hashtable();
 
-        List<DungeonEventType> tmpViewList = new List<DungeonEventType>();
-        newData.Add("indicatorViewList", tmpViewList);
+        List<DungeonEventType> indicatorViewList = new List<DungeonEventType>();
+        newData.Add("indicatorViewList", indicatorViewList);
         newData.Add("dunDist", dungeon.CurrentDistance);
         newData.Add("restDist", dungeon.RestDistance);
         newData.Add("progDist", dungeon.CurrentEventIndex);
@@ -103,7 +103,7 @@ public class ZZScene_Box : ZZScene
         // every queued event in queue order.
         foreach (DungeonEventType e in dungeon.EventQueue)
         {
-            tmpViewList.Add(e);
+            indicatorViewList.Add(e);
             
         }
 

@@ -520,22 +520,22 @@ public class ZZScene_Inventory : ZZScene
 
 		Debug.Log(isAffectionUpLove + " " + isAffectionUpLike);
 		
-		Hashtable bootPopupData = new Hashtable();
+		Hashtable levelUpPopupData = new Hashtable();
 
-		bootPopupData.Add("isLimitBreak", isLimitBreak);
-		bootPopupData.Add("isAffectionUpLike", isAffectionUpLike);
-		bootPopupData.Add("isAffectionUpLove", isAffectionUpLove);
+		levelUpPopupData.Add("isLimitBreak", isLimitBreak);
+		levelUpPopupData.Add("isAffectionUpLike", isAffectionUpLike);
+		levelUpPopupData.Add("isAffectionUpLove", isAffectionUpLove);
 		
-		bootPopupData.Add("level", partner.Level);
-		bootPopupData.Add("attack", partner.Attack);
-		bootPopupData.Add("hp", partner.HP);
+		levelUpPopupData.Add("level", partner.Level);
+		levelUpPopupData.Add("attack", partner.Attack);
+		levelUpPopupData.Add("hp", partner.HP);
 		
-		bootPopupData.Add("prevLevel", prevLevel);
-		bootPopupData.Add("prevAttack", prevAtk);
-		bootPopupData.Add("prevHp", prevHp);
+		levelUpPopupData.Add("prevLevel", prevLevel);
+		levelUpPopupData.Add("prevAttack", prevAtk);
+		levelUpPopupData.Add("prevHp", prevHp);
 		
-		bootPopupData.Add("resource", partner.ResourceName);
-		bootPopupData.Add("name", partner.Name);
+		levelUpPopupData.Add("resource", partner.ResourceName);
+		levelUpPopupData.Add("name", partner.Name);
 		
 		string affection = "_Normal";
 		// Checked in ascending order so the highest threshold reached wins, e.g. a level at or
@@ -550,15 +550,15 @@ public class ZZScene_Inventory : ZZScene
 			affection = "_Love";
 		}
 		
-		bootPopupData.Add("affection", affection);
+		levelUpPopupData.Add("affection", affection);
 		
 		if (isAffectionUpLike)
 		{
-			bootPopupData.Add("skillName", partner.LikeSkill);
-			bootPopupData.Add("skillValue", partner.LikeSkillRate);
+			levelUpPopupData.Add("skillName", partner.LikeSkill);
+			levelUpPopupData.Add("skillValue", partner.LikeSkillRate);
 
-			bootPopupData.Add("hasLikeSkill", true);
-			bootPopupData.Add("hasLoveSkill", false);
+			levelUpPopupData.Add("hasLikeSkill", true);
+			levelUpPopupData.Add("hasLoveSkill", false);
 		}
 
 		if (isAffectionUpLove)
@@ -566,23 +566,23 @@ public class ZZScene_Inventory : ZZScene
 			// A partner whose Love skill is "None" shows its Like skill in the Love popup instead.
 			if (partner.LoveSkill == "None")
 			{
-				bootPopupData.Add("skillName", partner.LikeSkill);
-				bootPopupData.Add("skillValue", partner.LikeSkillRate);
+				levelUpPopupData.Add("skillName", partner.LikeSkill);
+				levelUpPopupData.Add("skillValue", partner.LikeSkillRate);
 				
-				bootPopupData.Add("hasLoveSkill", false);
-				bootPopupData.Add("hasLikeSkill", true);
+				levelUpPopupData.Add("hasLoveSkill", false);
+				levelUpPopupData.Add("hasLikeSkill", true);
 			}
 			else
 			{
-				bootPopupData.Add("skillName", partner.LoveSkill);
-				bootPopupData.Add("skillValue", partner.LoveSkillCountBase);
+				levelUpPopupData.Add("skillName", partner.LoveSkill);
+				levelUpPopupData.Add("skillValue", partner.LoveSkillCountBase);
 
-				bootPopupData.Add("hasLikeSkill", false);
-				bootPopupData.Add("hasLoveSkill", true);
+				levelUpPopupData.Add("hasLikeSkill", false);
+				levelUpPopupData.Add("hasLoveSkill", true);
 			}
 		}
 		
-		BroadCastViewMessage("ShowPartnerLevelUp", bootPopupData);
+		BroadCastViewMessage("ShowPartnerLevelUp", levelUpPopupData);
 	}
 
 	#endregion
