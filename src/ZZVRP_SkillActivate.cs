@@ -227,11 +227,11 @@ public class ZZVRP_SkillActivate : ZZViewReceiverPanel
 	{
         // A zero-duration tween is an instant jump. The red flash shows at full alpha, holds 0.09s
         // and then fades out over 0.09s.
-        Sequence expr_10 = new Sequence();
-        expr_10.Append(HOTween.To(this.alphas["Sprite - RedFlash"], 0f, new TweenParms().Prop("Alpha", 1f, false).Ease(EaseType.Linear)));
-        expr_10.AppendInterval(0.09f);
-        expr_10.Append(HOTween.To(this.alphas["Sprite - RedFlash"], 0.09f, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.Linear)));
-        expr_10.Play();
+        Sequence sequence = new Sequence();
+        sequence.Append(HOTween.To(this.alphas["Sprite - RedFlash"], 0f, new TweenParms().Prop("Alpha", 1f, false).Ease(EaseType.Linear)));
+        sequence.AppendInterval(0.09f);
+        sequence.Append(HOTween.To(this.alphas["Sprite - RedFlash"], 0.09f, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.Linear)));
+        sequence.Play();
     }
 
 	private IEnumerator ShowFXFlashWithDelay(float _delay)
@@ -277,79 +277,79 @@ public class ZZVRP_SkillActivate : ZZViewReceiverPanel
         // one to each side.
         this.sprites["Sprite - EnemySkillLeft"].transform.localPosition = new Vector3(160f, 320f, this.sprites["Sprite - EnemySkillLeft"].transform.localPosition.z);
         this.sprites["Sprite - EnemySkillRight"].transform.localPosition = new Vector3(160f, 320f, this.sprites["Sprite - EnemySkillRight"].transform.localPosition.z);
-        Tweener expr_1C7 = HOTween.To(this.alphas["Sprite - EnemySkillLeft"], 0f, new TweenParms().Prop("Alpha", 1f, false).Ease(EaseType.Linear));
-        Tweener expr_1E2 = HOTween.To(this.sprites["Sprite - EnemySkillLeft"].transform, 0.15f, new TweenParms().Prop("localPosition", new Vector3(-110f, 0f, 0f), true).Ease(EaseType.Linear));
-        Tweener expr_203 = HOTween.To(this.alphas["Sprite - EnemySkillLeft"], 0f, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.Linear));
-        Sequence expr_22F = new Sequence();
-        expr_22F.AppendInterval(0.24f);
-        expr_22F.Append(expr_1C7);
-        expr_22F.Append(expr_1E2);
-        expr_22F.AppendInterval(0.3f);
-        expr_22F.Append(expr_203);
-        expr_22F.Play();
+        Tweener tweenIn = HOTween.To(this.alphas["Sprite - EnemySkillLeft"], 0f, new TweenParms().Prop("Alpha", 1f, false).Ease(EaseType.Linear));
+        Tweener slide = HOTween.To(this.sprites["Sprite - EnemySkillLeft"].transform, 0.15f, new TweenParms().Prop("localPosition", new Vector3(-110f, 0f, 0f), true).Ease(EaseType.Linear));
+        Tweener tweenOut = HOTween.To(this.alphas["Sprite - EnemySkillLeft"], 0f, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.Linear));
+        Sequence sequence = new Sequence();
+        sequence.AppendInterval(0.24f);
+        sequence.Append(tweenIn);
+        sequence.Append(slide);
+        sequence.AppendInterval(0.3f);
+        sequence.Append(tweenOut);
+        sequence.Play();
         // The local variables are reused for each new sequence. Every sequence is built and
         // started before its variables are reassigned.
-        expr_1C7 = HOTween.To(this.alphas["Sprite - EnemySkillRight"], 0f, new TweenParms().Prop("Alpha", 1f, false).Ease(EaseType.Linear));
-        expr_1E2 = HOTween.To(this.sprites["Sprite - EnemySkillRight"].transform, 0.15f, new TweenParms().Prop("localPosition", new Vector3(110f, 0f, 0f), true).Ease(EaseType.Linear));
-        expr_203 = HOTween.To(this.alphas["Sprite - EnemySkillRight"], 0f, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.Linear));
-        expr_22F = new Sequence();
-        expr_22F.AppendInterval(0.24f);
-        expr_22F.Append(expr_1C7);
-        expr_22F.Append(expr_1E2);
-        expr_22F.AppendInterval(0.3f);
-        expr_22F.Append(expr_203);
-        expr_22F.Play();
-        expr_1C7 = HOTween.To(this.alphas["Sprite - Portrait"], 0f, new TweenParms().Prop("Alpha", 1f, false).Ease(EaseType.Linear));
-        expr_1E2 = HOTween.To(this.alphas["Sprite - Portrait"], 0f, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.Linear));
-        expr_22F = new Sequence();
-        expr_22F.AppendInterval(0.24f);
-        expr_22F.Append(expr_1C7);
-        expr_22F.AppendInterval(0.45f);
-        expr_22F.Append(expr_1E2);
-        expr_22F.Play();
-        expr_1C7 = HOTween.To(this.alphas["Sprite - EnemySkillGlow"], 0f, new TweenParms().Prop("Alpha", 1f, false).Ease(EaseType.Linear));
-        expr_1E2 = HOTween.To(this.alphas["Sprite - EnemySkillGlow"], 0.3f, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.Linear));
-        expr_22F = new Sequence();
-        expr_22F.AppendInterval(0.24f);
-        expr_22F.Append(expr_1C7);
-        expr_22F.AppendInterval(0.15f);
-        expr_22F.Append(expr_1E2);
-        expr_22F.Play();
+        tweenIn = HOTween.To(this.alphas["Sprite - EnemySkillRight"], 0f, new TweenParms().Prop("Alpha", 1f, false).Ease(EaseType.Linear));
+        slide = HOTween.To(this.sprites["Sprite - EnemySkillRight"].transform, 0.15f, new TweenParms().Prop("localPosition", new Vector3(110f, 0f, 0f), true).Ease(EaseType.Linear));
+        tweenOut = HOTween.To(this.alphas["Sprite - EnemySkillRight"], 0f, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.Linear));
+        sequence = new Sequence();
+        sequence.AppendInterval(0.24f);
+        sequence.Append(tweenIn);
+        sequence.Append(slide);
+        sequence.AppendInterval(0.3f);
+        sequence.Append(tweenOut);
+        sequence.Play();
+        tweenIn = HOTween.To(this.alphas["Sprite - Portrait"], 0f, new TweenParms().Prop("Alpha", 1f, false).Ease(EaseType.Linear));
+        tweenOut = HOTween.To(this.alphas["Sprite - Portrait"], 0f, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.Linear));
+        sequence = new Sequence();
+        sequence.AppendInterval(0.24f);
+        sequence.Append(tweenIn);
+        sequence.AppendInterval(0.45f);
+        sequence.Append(tweenOut);
+        sequence.Play();
+        tweenIn = HOTween.To(this.alphas["Sprite - EnemySkillGlow"], 0f, new TweenParms().Prop("Alpha", 1f, false).Ease(EaseType.Linear));
+        tweenOut = HOTween.To(this.alphas["Sprite - EnemySkillGlow"], 0.3f, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.Linear));
+        sequence = new Sequence();
+        sequence.AppendInterval(0.24f);
+        sequence.Append(tweenIn);
+        sequence.AppendInterval(0.15f);
+        sequence.Append(tweenOut);
+        sequence.Play();
     }
 
 	public void ShowFXEnemySkillUse(Hashtable _param)
 	{
         // skillName is a localization key, looked up when the bubble text is set.
-        string text = (string)_param["skillName"];
+        string skillName = (string)_param["skillName"];
         float duration = 0.3f;
-        float num = 0.6f;
-        float num2 = 0.12f;
-        float num3 = 0.5f;
+        float labelHoldTime = 0.6f;
+        float bubbleFadeTime = 0.12f;
+        float bubbleInterval = 0.5f;
         ZZSoundManager.Instance.PlayEffect("SE_UI_SkillAppear", false, false, 1f);
-        ZZGUIModifierSprite arg_A9_0 = this.sprites["Sprite - Label2"];
+        ZZGUIModifierSprite label = this.sprites["Sprite - Label2"];
         // Both tweens move +253 on X relative to the current position, so the label ends at -83 +
         // 253 + 253 = 423 after 0.3 + 0.6 + 0.3 = 1.2s. EaseInBack dips backward slightly before
         // each move.
-        arg_A9_0.transform.localPosition = new Vector3(-83f, 255f, arg_A9_0.transform.localPosition.z);
-        Tweener expr_DA = HOTween.To(arg_A9_0.transform, duration, new TweenParms().Prop("localPosition", new Vector3(253f, 0f, 0f), true).Ease(EaseType.EaseInBack));
-        Tweener expr_F8 = HOTween.To(arg_A9_0.transform, duration, new TweenParms().Prop("localPosition", new Vector3(253f, 0f, 0f), true).Ease(EaseType.EaseInBack));
-        Sequence expr_125 = new Sequence();
-        expr_125.Append(expr_DA);
-        expr_125.AppendInterval(num);
-        expr_125.Append(expr_F8);
-        expr_125.Play();
+        label.transform.localPosition = new Vector3(-83f, 255f, label.transform.localPosition.z);
+        Tweener tweenIn = HOTween.To(label.transform, duration, new TweenParms().Prop("localPosition", new Vector3(253f, 0f, 0f), true).Ease(EaseType.EaseInBack));
+        Tweener tweenOut = HOTween.To(label.transform, duration, new TweenParms().Prop("localPosition", new Vector3(253f, 0f, 0f), true).Ease(EaseType.EaseInBack));
+        Sequence sequence = new Sequence();
+        sequence.Append(tweenIn);
+        sequence.AppendInterval(labelHoldTime);
+        sequence.Append(tweenOut);
+        sequence.Play();
         this.alphas["Panel - DialogShoutReverse"].Alpha = 0f;
-        this.guiObjects["Panel - DialogShoutReverse"].GetComponentInChildren<ZZGUIModifierLabel>().Text = ZZLocalizationManager.Instance.Get(text);
-        expr_DA = HOTween.To(this.alphas["Panel - DialogShoutReverse"], num2, new TweenParms().Prop("Alpha", 1f, false).Ease(EaseType.EaseInBack));
-        expr_F8 = HOTween.To(this.alphas["Panel - DialogShoutReverse"], num2, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.EaseInBack));
-        expr_125 = new Sequence();
+        this.guiObjects["Panel - DialogShoutReverse"].GetComponentInChildren<ZZGUIModifierLabel>().Text = ZZLocalizationManager.Instance.Get(skillName);
+        tweenIn = HOTween.To(this.alphas["Panel - DialogShoutReverse"], bubbleFadeTime, new TweenParms().Prop("Alpha", 1f, false).Ease(EaseType.EaseInBack));
+        tweenOut = HOTween.To(this.alphas["Panel - DialogShoutReverse"], bubbleFadeTime, new TweenParms().Prop("Alpha", 0f, false).Ease(EaseType.EaseInBack));
+        sequence = new Sequence();
         // The bubble waits 0.5s, fades in over 0.12s, holds 0.5s and fades out over 0.12s,
         // finishing at 1.24s.
-        expr_125.AppendInterval(num3);
-        expr_125.Append(expr_DA);
-        expr_125.AppendInterval(num3);
-        expr_125.Append(expr_F8);
-        expr_125.Play();
+        sequence.AppendInterval(bubbleInterval);
+        sequence.Append(tweenIn);
+        sequence.AppendInterval(bubbleInterval);
+        sequence.Append(tweenOut);
+        sequence.Play();
         // The flash and the ready broadcast fire together at 0.3s, when the label's first move
         // completes.
         base.StartCoroutine(this.ShowFXFlashWithDelay(duration));
