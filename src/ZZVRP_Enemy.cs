@@ -41,21 +41,21 @@ public class ZZVRP_Enemy : ZZViewReceiverPanel {
 
 		// A duration of 0 makes this tween apply black at once, so the sprite fades in as a
 		// silhouette and only turns white after the 0.39 s pause.
-		Tweener t01 = HOTween.To(sprite, 0, new TweenParms().Prop("Color", Color.black).Ease(EaseType.Linear));
-        Tweener t02 = HOTween.To(spriteAlpha, .03f, new TweenParms().Prop("Alpha", 1.0f).Ease(EaseType.Linear));
+		Tweener toBlack = HOTween.To(sprite, 0, new TweenParms().Prop("Color", Color.black).Ease(EaseType.Linear));
+        Tweener fadeIn = HOTween.To(spriteAlpha, .03f, new TweenParms().Prop("Alpha", 1.0f).Ease(EaseType.Linear));
         // Every one of these tweens starts playing as soon as it is created; putting them in the
         // sequence is what holds each back until the step before it ends.
-        Tweener t03 = HOTween.To(sprite, 0.15f, new TweenParms().Prop("Color", Color.white).Ease(EaseType.Linear));
+        Tweener toWhite = HOTween.To(sprite, 0.15f, new TweenParms().Prop("Color", Color.white).Ease(EaseType.Linear));
 		
-		Sequence s = new Sequence();
-		s.Append(t01);
-		s.Append(t02);
+		Sequence sequence = new Sequence();
+		sequence.Append(toBlack);
+		sequence.Append(fadeIn);
 
-		s.AppendInterval(0.39f);
+		sequence.AppendInterval(0.39f);
 
-		s.Append(t03);
+		sequence.Append(toWhite);
 
-		s.Play();
+		sequence.Play();
 	}
 
 	public void ShowFXSurpriseEncount_Enemy(Hashtable _param) {
@@ -70,14 +70,14 @@ public class ZZVRP_Enemy : ZZViewReceiverPanel {
 
 		// The target y is read from localPosition after the instant 200 offset above has been
 		// applied, so the sprite lands 320 above its starting height and at x = 160.
-		Tweener t01 = HOTween.To(sprite.transform, 0.09f, new TweenParms().Prop("localPosition", new Vector3(160, sprite.transform.localPosition.y + 120, sprite.transform.localPosition.z)).Ease(EaseType.Linear));
+		Tweener drop = HOTween.To(sprite.transform, 0.09f, new TweenParms().Prop("localPosition", new Vector3(160, sprite.transform.localPosition.y + 120, sprite.transform.localPosition.z)).Ease(EaseType.Linear));
 		
-		Tweener t02 = HOTween.Shake(sprite.transform, 0.09f, "localPosition", new Vector3(0, 20, 0), 0.1f, 0.12f); 
+		Tweener shake = HOTween.Shake(sprite.transform, 0.09f, "localPosition", new Vector3(0, 20, 0), 0.1f, 0.12f); 
 		
-		Sequence s = new Sequence();
-		s.Append(t01);
-		s.Append(t02);
-		s.Play();
+		Sequence sequence = new Sequence();
+		sequence.Append(drop);
+		sequence.Append(shake);
+		sequence.Play();
 	}
 
 	public void ShowFXRestoreBattle(Hashtable _param) {
@@ -217,14 +217,14 @@ public class ZZVRP_Enemy : ZZViewReceiverPanel {
 		ZZGUIModifierSprite sprite   = this.sprites["Sprite - Enemy"];
 		// Shrinks to 0.7 over 0.06 s, holds 0.3 s, then snaps back to full size with the
 		// 0-duration tween.
-		Tweener t01 = HOTween.To(sprite.transform, 0.06f, new TweenParms().Prop("localScale", new Vector3(0.7f, 0.7f, 1)).Ease(EaseType.Linear));
-		Tweener t02 = HOTween.To(sprite.transform, 0, new TweenParms().Prop("localScale", new Vector3(1, 1, 1)).Ease(EaseType.Linear));
+		Tweener shrink = HOTween.To(sprite.transform, 0.06f, new TweenParms().Prop("localScale", new Vector3(0.7f, 0.7f, 1)).Ease(EaseType.Linear));
+		Tweener restore = HOTween.To(sprite.transform, 0, new TweenParms().Prop("localScale", new Vector3(1, 1, 1)).Ease(EaseType.Linear));
 
-		Sequence s = new Sequence();
-		s.Append(t01);
-		s.AppendInterval(0.3f);
-		s.Append(t02);
-		s.Play();
+		Sequence sequence = new Sequence();
+		sequence.Append(shrink);
+		sequence.AppendInterval(0.3f);
+		sequence.Append(restore);
+		sequence.Play();
 	}
 
 	void ShowFXAttackFade() {
@@ -260,20 +260,20 @@ public class ZZVRP_Enemy : ZZViewReceiverPanel {
 		ZZSoundManager.Instance.PlayEffect("SE_BT_EnemyAngry");
 		ZZGUIModifierSprite sprite = this.sprites["Sprite - Enemy"];
 
-		Tweener t01 = HOTween.To(sprite, 0.4f, new TweenParms().Prop("Color", new Color(1, 0.5f, 0.5f, 1)).Ease(EaseType.Linear));
-		Tweener t02 = HOTween.To(sprite, 0.4f, new TweenParms().Prop("Color", new Color(1, 1, 1, 1)  ).Ease(EaseType.Linear));
+		Tweener tintRed = HOTween.To(sprite, 0.4f, new TweenParms().Prop("Color", new Color(1, 0.5f, 0.5f, 1)).Ease(EaseType.Linear));
+		Tweener tintBack = HOTween.To(sprite, 0.4f, new TweenParms().Prop("Color", new Color(1, 1, 1, 1)  ).Ease(EaseType.Linear));
 
-		Sequence s = new Sequence();
+		Sequence sequence = new Sequence();
 		// A loop count of -1 repeats the sequence forever, so the tint keeps pulsing until
 		// something kills it (ShowFXEnemyDead does).
-		s.loops = -1;
+		sequence.loops = -1;
 
-		s.Append(t01);
-		s.AppendInterval(0.5f);
-		s.Append(t02);
-		s.AppendInterval(0.3f);
+		sequence.Append(tintRed);
+		sequence.AppendInterval(0.5f);
+		sequence.Append(tintBack);
+		sequence.AppendInterval(0.3f);
 
-		s.Play();
+		sequence.Play();
 	}
 	
 	public void ShowFXEnemyDialog(Hashtable _param) {
@@ -321,21 +321,21 @@ public class ZZVRP_Enemy : ZZViewReceiverPanel {
 
 		// -10, +20, -10 are relative steps that add up to zero, so the shake ends back at the
 		// starting x.
-		Tweener t01 = HOTween.To(sprite.transform, 0.06f, new TweenParms().Prop("localPosition", new Vector3(-10, 0, 0), true).Ease(EaseType.Linear));
-		Tweener t02 = HOTween.To(sprite.transform, 0.06f, new TweenParms().Prop("localPosition", new Vector3( 20, 0, 0), true).Ease(EaseType.Linear));
-		Tweener t03 = HOTween.To(sprite.transform, 0.06f, new TweenParms().Prop("localPosition", new Vector3(-10, 0, 0), true).Ease(EaseType.Linear));
-		Tweener t04 = HOTween.To(this.alphas["Sprite - Enemy"], 0.25f, new TweenParms().Prop("Alpha", 0.0f).Ease(EaseType.Linear));
+		Tweener shakeLeft = HOTween.To(sprite.transform, 0.06f, new TweenParms().Prop("localPosition", new Vector3(-10, 0, 0), true).Ease(EaseType.Linear));
+		Tweener shakeRight = HOTween.To(sprite.transform, 0.06f, new TweenParms().Prop("localPosition", new Vector3( 20, 0, 0), true).Ease(EaseType.Linear));
+		Tweener shakeBack = HOTween.To(sprite.transform, 0.06f, new TweenParms().Prop("localPosition", new Vector3(-10, 0, 0), true).Ease(EaseType.Linear));
+		Tweener fadeOut = HOTween.To(this.alphas["Sprite - Enemy"], 0.25f, new TweenParms().Prop("Alpha", 0.0f).Ease(EaseType.Linear));
 
-		Sequence s = new Sequence();
-		s.Append(t01);
-		s.Append(t02);
-		s.Append(t03);
+		Sequence sequence = new Sequence();
+		sequence.Append(shakeLeft);
+		sequence.Append(shakeRight);
+		sequence.Append(shakeBack);
 
-		s.AppendInterval(0.15f);
+		sequence.AppendInterval(0.15f);
 
-		s.Append(t04);
+		sequence.Append(fadeOut);
 
-		s.Play();
+		sequence.Play();
 	}
 
 	public void ProcessEnemyDead(Hashtable _param) {
@@ -365,21 +365,21 @@ public class ZZVRP_Enemy : ZZViewReceiverPanel {
         // The win banner is reset to invisible first, so its 0.3 s delay before appearing is not
         // skipped by a value left from earlier.
         this.alphas["Sprite - MessageWin"].Alpha = 0.0f;
-		Tweener t11 = HOTween.To(this.alphas["Sprite - MessageWin"],    0,    new TweenParms().Prop("Alpha", 1.0f).Ease(EaseType.Linear));
+		Tweener showBanner = HOTween.To(this.alphas["Sprite - MessageWin"],    0,    new TweenParms().Prop("Alpha", 1.0f).Ease(EaseType.Linear));
 		// Scaling y to 0 flattens the banner closed over 0.21 s, after it has stayed on screen for
 		// 0.39 s.
-		Tweener t12 = HOTween.To(this.sprites["Sprite - MessageWin"].transform, 0.21f, new TweenParms().Prop("localScale", new Vector3(1, 0, 1)).Ease(EaseType.Linear));
+		Tweener closeBanner = HOTween.To(this.sprites["Sprite - MessageWin"].transform, 0.21f, new TweenParms().Prop("localScale", new Vector3(1, 0, 1)).Ease(EaseType.Linear));
 
-		Sequence s01 = new Sequence();
-		s01.AppendInterval(0.3f);
+		Sequence sequence = new Sequence();
+		sequence.AppendInterval(0.3f);
 
-		s01.Append(t11);
+		sequence.Append(showBanner);
 		
-		s01.AppendInterval(0.39f);
+		sequence.AppendInterval(0.39f);
 
-		s01.Append(t12);
+		sequence.Append(closeBanner);
 
-		s01.Play();
+		sequence.Play();
 	}
 
 	public void ShowFXEnemyVanish() {
