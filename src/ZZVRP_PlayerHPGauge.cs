@@ -49,7 +49,7 @@ public class ZZVRP_PlayerHPGauge : ZZViewReceiverPanel
 
         // Resets the bar to the old value first so the tween below always starts from the previous
         // HP, even if an earlier tween left it elsewhere.
-        progressBars ["ProgressBar - Normal"].Value = (float)prevPercent;
+        progressBars ["ProgressBar - Normal"].Value = prevPercent;
 
         HOTween.To (progressBars ["ProgressBar - Normal"], duration, new TweenParms ()
             .Prop ("Value", currPercent)
@@ -83,7 +83,7 @@ public class ZZVRP_PlayerHPGauge : ZZViewReceiverPanel
         var prevPercent = (float)preHp / (float)maxHp;
         // Fill that the hit would reach without the guard; for example currentHp 60, guardValue
         // 20, maxHp 100 gives 0.4 while guardPercent is 0.6.
-        var currPercent = (float)((float)currentHp - (float)guardValue) / (float)maxHp;
+        var currPercent = ((float)currentHp - (float)guardValue) / (float)maxHp;
 
         var guardPercent = (float)currentHp / (float)maxHp;
 
@@ -227,7 +227,7 @@ public class ZZVRP_PlayerHPGauge : ZZViewReceiverPanel
         // The cast truncates, so the label counts in whole numbers while the bar moves smoothly.
         labels ["TextMesh - HP"].Text = (int)_value + "/" + maxHp;
 
-        progressBars ["ProgressBar - White"].Value = (float)_value / (float)maxHp;
+        progressBars ["ProgressBar - White"].Value = _value / (float)maxHp;
     }
 
     void UpdatePlayerLabel (float _value)

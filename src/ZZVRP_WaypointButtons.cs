@@ -88,7 +88,7 @@ public class ZZVRP_WaypointButtons : ZZViewReceiverPanel {
 			buttonWaypoint.transform.parent = this.transform;
 			// Columns of five are 124 apart and rows 45 apart, each column restarting at the top.
 			// For example, i=0 gives (41,365), i=4 gives (41,185), and i=5 gives (165,365).
-			buttonWaypoint.transform.localPosition = new Vector3(41.0f + ((int)(i / 5) * 124.0f), 480.0f - (115.0f + (45 * i) - ((int)(i / 5) * 225.0f)));
+			buttonWaypoint.transform.localPosition = new Vector3(41.0f + ((i / 5) * 124.0f), 480.0f - (115.0f + (45 * i) - ((i / 5) * 225.0f)));
             
 			var sendData = new Hashtable();
 			sendData.Add("meter", dungeons[i]["meter"]);
