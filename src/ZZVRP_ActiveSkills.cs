@@ -16,7 +16,7 @@ public class ZZVRP_ActiveSkills : ZZViewReceiverPanel {
         
         List<ZZDP_Skill> skillList = (List<ZZDP_Skill>)_param["activeSkills"];
         
-        for(int i=0; i<3; i++) {
+        for(int i=0; i<ZZDP_Skills.ActiveSkillSlotNumber; i++) {
             if(skillList[i] == null) {
                 guiObjects["Panel - ActiveSkill"+i].SendMessage("ShowEmptyPanel");
             } else {
