@@ -19,13 +19,13 @@ public class ZZVRP_PartnerSkill : ZZViewReceiverPanel
     {
         string skillName = (string)_parameter["lkName"];
         int skillValue = (int)_parameter["lkRate"];
-        int lvLv = (int)_parameter["lkIsUnlockLv"];
+        int unlockLevel = (int)_parameter["lkIsUnlockLv"];
         bool isUnlock = (bool)_parameter["lkIsUnlock"];
         
         labels["Label - SkillName"].Text = ZZLocalizationManager.Instance.Get(skillName);
         labels["Label - SkillDesc"].Text = ZZLocalizationManager.Instance.Get(skillName + "_desc");
         labels["Label - Rate"].Text = skillValue + "%";
-        labels["Label - Level"].Text = lvLv.ToString();
+        labels["Label - Level"].Text = unlockLevel.ToString();
         guiObjects["Panel - Lock"].SetActive(!isUnlock);
         guiObjects["Panel - Disable"].SetActive(false);
     }
@@ -39,13 +39,13 @@ public class ZZVRP_PartnerSkill : ZZViewReceiverPanel
         string skillName = (string)_parameter["lvName"];
         // A Love skill shows a base count rather than a rate.
         int skillValue = (int)_parameter["lvCount"];
-        int lvLv = (int)_parameter["lvIsUnlockLv"];
+        int unlockLevel = (int)_parameter["lvIsUnlockLv"];
         bool isUnlock = (bool)_parameter["lvIsUnlock"];
         
         labels["Label - SkillName"].Text = ZZLocalizationManager.Instance.Get(skillName);
         labels["Label - SkillDesc"].Text = ZZLocalizationManager.Instance.Get(skillName + "_desc");
         labels["Label - Count"].Text = skillValue.ToString();
-        labels["Label - Level"].Text = lvLv.ToString();
+        labels["Label - Level"].Text = unlockLevel.ToString();
         guiObjects["Panel - Lock"].SetActive(!isUnlock);
         guiObjects["Panel - Disable"].SetActive(false);
     }

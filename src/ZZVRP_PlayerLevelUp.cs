@@ -41,7 +41,7 @@ public class ZZVRP_PlayerLevelUp : ZZViewReceiverPanel
 
         var skillList = (List<ZZDP_Skill>)_param ["skillList"];
 
-        int defaultIndex = 0;
+        int slotIndex = 0;
 
         skillList.ForEach (delegate(ZZDP_Skill item) {
             Debug.Log (item);
@@ -55,7 +55,7 @@ public class ZZVRP_PlayerLevelUp : ZZViewReceiverPanel
         // and the index given to SetIndex follow the list position.
         foreach (var skill in skillList) {
             if (skill == null) {
-                defaultIndex++;
+                slotIndex++;
                 continue; // Is NOT validate index
             }
 
@@ -71,13 +71,13 @@ public class ZZVRP_PlayerLevelUp : ZZViewReceiverPanel
 
             selectPanel.transform.parent = guiObjects ["AnchorPoint - PlayerLevelUp"].transform;
             // Each slot sits 84 units below the one before; for example index 2 gives y 174.
-            selectPanel.transform.localPosition = new Vector3 (33, 342 - (defaultIndex * 84), -2);
+            selectPanel.transform.localPosition = new Vector3 (33, 342 - (slotIndex * 84), -2);
 
             selectPanel.SendMessage ("UpdateSkillPanel", param);
-            selectPanel.SendMessage ("SetIndex", defaultIndex);
+            selectPanel.SendMessage ("SetIndex", slotIndex);
 
             skillPanels.Add (selectPanel);
-            defaultIndex++;
+            slotIndex++;
         }
     }
 

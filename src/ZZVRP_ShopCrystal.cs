@@ -22,9 +22,9 @@ public class ZZVRP_ShopCrystal : ZZViewReceiverPanel
 
 		// Shifts the label left 20 units per digit beyond two, e.g. 5 digits moves it 60. The
 		// shift adds up across repeated calls.
-		Vector3 fl = labels["Label - Desc_x"].transform.localPosition;
-		fl.x -= ((itemDesc.ToString().Length - 2) * 20);
-		labels["Label - Desc_x"].transform.localPosition = fl;
+		Vector3 descPosition = labels["Label - Desc_x"].transform.localPosition;
+		descPosition.x -= ((itemDesc.ToString().Length - 2) * 20);
+		labels["Label - Desc_x"].transform.localPosition = descPosition;
 
 		labels["Label - Desc"].Text = itemDesc.ToString("#,##0");
 

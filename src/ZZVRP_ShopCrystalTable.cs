@@ -18,14 +18,14 @@ public class ZZVRP_ShopCrystalTable : ZZViewReceiverPanel
 	/// </summary>
 	public void CreateShopCrystalTable(Hashtable _parameter) 
 	{
-		List<Hashtable> boosterViewList = _parameter["crystalViewList"] as List<Hashtable>;
+		List<Hashtable> crystalViewList = _parameter["crystalViewList"] as List<Hashtable>;
 		
 		GameObject itemResource = Resources.Load<GameObject>("Panel - ShopCrystalItem");
 		
-		for (int i = 0; i < boosterViewList.Count; i++)
+		for (int i = 0; i < crystalViewList.Count; i++)
 		{
 			GameObject newObj = Object.Instantiate(itemResource) as GameObject;
-			newObj.SendMessage("UpdateShopCrystal", boosterViewList[i]);
+			newObj.SendMessage("UpdateShopCrystal", crystalViewList[i]);
 			// Button index equals the row's position in crystalViewList.
 			newObj.BroadcastMessage("SetButtonIndex", i);
 			newObj.name = newObj.name + "_" + i.ToString("00");
