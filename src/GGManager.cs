@@ -10,8 +10,8 @@ public class GGManager
 	public static void showAD(int num)
 	{
 		UnityEngine.Debug.Log("showAD" + num);
-		int num2 = 10;
-		if (UnityEngine.Random.Range(0, 10) < num2)
+		int showChance = 10;
+		if (UnityEngine.Random.Range(0, 10) < showChance)
 		{
 			new AndroidJavaClass("org.roid.sharp.ILBridge").CallStatic("mediaLoadNative");
 		}
@@ -26,9 +26,9 @@ public class GGManager
 		isFirst = false;
 		// Only the first call asks the native bridge; later calls keep the stored flag, so wudian
 		// stays 0 until then.
-		int num = new AndroidJavaClass("org.roid.sharp.ILBridge").CallStatic<int>("getMediaFlag");
-		UnityEngine.Debug.Log("getFlag." + num);
-		wudian = num;
+		int mediaFlag = new AndroidJavaClass("org.roid.sharp.ILBridge").CallStatic<int>("getMediaFlag");
+		UnityEngine.Debug.Log("getFlag." + mediaFlag);
+		wudian = mediaFlag;
 	}
 
 	public static void Log(string message)
