@@ -46,8 +46,8 @@ namespace DraraVo
 			// The GameObject is named "DraraVoPlugin", and the ForUnity methods below are
 			// instance methods on it, so the name matters to any message sent to it by name.
 			if(draraVoPluginInstance == null){
-				GameObject sampleGameObject = new GameObject("DraraVoPlugin");
-				draraVoPluginInstance = sampleGameObject.AddComponent<DraraVoPlugin>();
+				GameObject pluginGameObject = new GameObject("DraraVoPlugin");
+				draraVoPluginInstance = pluginGameObject.AddComponent<DraraVoPlugin>();
 			}
 			if (draraVoPluginClass == null) {
 				Debug.Log("draraVoPluginClass Create!!!");
