@@ -5,9 +5,6 @@ using solvoLix;
 using solvoLix.Scene;
 using solvoLix.FSM;
 using solvoLix.Manager;
-using Core.UTILS;
-using MyString = Core.UTILS.MyString;
-using MyText = Core.UTILS.MyText;
 using Holoville.HOTween;
 
 
